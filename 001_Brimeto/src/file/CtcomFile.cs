@@ -490,7 +490,7 @@ namespace brimeto.file
 	}		// class CtcomFile
 
 	/// <summary>
-	/// Two pairs of names share a value, 0xe2 and 0xe3. A byte cast to either value equals both
+	/// Three pairs of names share a value, 0x57, 0xe2 and 0xe3. A byte cast to either value equals both
 	/// names of its pair, and a switch cannot list both.
 	/// </summary>
 	public enum tcomType
@@ -512,6 +512,7 @@ namespace brimeto.file
 		RET_SVDATA = 0x55,
 		GET_RAWDATA = 0x56,
 		RET_RAWDATA = 0x57,
+		com57 = RET_RAWDATA,
 		SENDSVDATA = 0x60,
 		SEND_CMR = 0x61,
 		SEND_MSG = 0x62,

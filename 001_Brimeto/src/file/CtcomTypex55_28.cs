@@ -1,7 +1,6 @@
 using System;
 using System.Resources;
 using System.Text;
-using brimeto.Common;
 
 namespace brimeto.file
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.IO;
 using System.Globalization;
-using brimeto.exceptions;
 using brimeto.datetime;
 
 // using the CdateTime class

@@ -58,8 +58,44 @@ namespace brimeto.file
         t35 = 35,
         t40 = 40,
         t101 = 101,
-        t102 = 102
+        t102 = 102,
+        // other names that the record classes pass to their base constructors
+        dt03_ephemeris_type = t03,
+        dt05_stn_data_type = t05,
+        dt11_position_data_type = t11,
+        dt12_rcvr_meas_data_type = t12,
+        dt15_ionoutcParametersType = t15,
+        dt16_user_event_type = t16,
+        REFERENCE_STATION_INFO = t16,
+        typeMETData = t16,
+        GNSSPositionMeasurement = t28,
+        ephemeris = t28,
+        type28 = t28,
+        _28 = t28,
+        _29 = t29,
+        _30 = t30,
+        GNSS_NAV_INFO = t32,
+        STATION_STATUS = t33,
+        DIAGNOSTICS = t40
     } ;
+
+    /// <summary>
+    ///     Sub-types (len2) of record 5
+    /// </summary>
+    public enum dt05_stn_data_type : byte
+    {
+        dt05_sub0_STN_ID = 0,
+        dt05_sub2_RX_INFO = 2
+    }
+
+    /// <summary>
+    ///     Sub-types (len2) of record 16
+    /// </summary>
+    public enum dt16_user_event_type : byte
+    {
+        dt16_sub1_CONFIG_CHANGE_EVENT = 1,
+        dt16_sub2_USER_MARKER_EVENT = 2
+    }
 
     /// <summary>
     ///     T02 Motion state variable
@@ -93,6 +129,29 @@ namespace brimeto.file
         XPS = 10,
         S1 = 11
     } ;
+
+    /// <summary>
+    ///     Tracking mode of a measurement block (CdatType27 trackType); P = 1 is the P-code track
+    /// </summary>
+    public enum trackTypeT : byte
+    {
+        CA = 0,
+        P = 1
+    }
+
+    /// <summary>
+    ///     Signal ids of the first measurement block of an SV; the values match svTypeT
+    /// </summary>
+    public enum outerSignalType : byte
+    {
+        SIGID_GPS_L1CA = svTypeT.GPS,
+        SIGID_SBAS_L1CA = svTypeT.SBAS,
+        SIGID_GLONASS_L1CA = svTypeT.GLONASS,
+        SIGID_GALILEO_L1 = svTypeT.Galileo,
+        SIGID_QZSS_L1CA = svTypeT.QZSS,
+        SIGID_COMPASS_B1 = svTypeT.COMPASS_ICDPRNs,
+        SIGID_IRNSS_L5 = svTypeT.IRNSS
+    }
 
     #endregion
 }

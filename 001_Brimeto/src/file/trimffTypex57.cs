@@ -3,16 +3,6 @@ using System.Resources;
 
 namespace brimeto.file
 {
-	/// <summary>
-	/// Thrown for file-level problems.
-	/// </summary>
-	public class CbrimetoFileException : Exception
-	{
-		public CbrimetoFileException(string errorMsg)
-			: base(errorMsg)
-		{}
-	}
-
 	public class CrequiredRecordMissingException : Exception
 	{
         public CrequiredRecordMissingException(string errorMsg)

@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using brimeto.observation;
 using brimeto.gnss;
-using brimeto.wrapperLib;
 
 namespace brimeto.rinex
 {

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using brimeto.util;
 using brimeto.file;
 using brimeto.datetime;
 

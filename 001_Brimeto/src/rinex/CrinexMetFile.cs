@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using brimeto.observation;
 using brimeto.@file;
 using brimeto.datetime;
 using System.Linq;

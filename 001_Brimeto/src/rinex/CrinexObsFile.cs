@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using brimeto.file;
-using brimeto.t01;
 using brimeto.datetime;
 namespace brimeto.rinex 
 {

@@ -59,6 +59,30 @@ namespace brimeto.rinex
         public const string MixedNavData = "strMixedNavData";
     }
 
+    //  GNSS numbering of the gnssType byte of the EOP and ionosphere messages (0 G, 4 J, 5 C, 6 I)
+    public enum gnssType
+    {
+        GPS = 0, SBAS = 1, GLONASS = 2, GALILEO = 3, QZSS = 4, BEIDOU = 5, IRNSS = 6
+    }
+
+    public enum svSourceCode
+    {
+        sourceGPS = gnssType.GPS, sourceQZSS = gnssType.QZSS
+    }
+
+    //  compared with a byte, so integer constants
+    public static class tgdArrayIndices
+    {
+        public const int GPS = (int)gnssType.GPS;
+    }
+
+    public static class Csymbolic
+    {
+        public const uint SECONDSPERWEEK = 604800;
+        public const uint SECONDSPERDAY = 86400;
+        public const uint SECONDSPERHOUR = 3600;
+    }
+
     public enum auxTypeT
     {
         noAux,
