@@ -99,7 +99,7 @@ namespace brimeto.file
 				// index, a negative one an error, and zero means another byte is read. useCache is
 				// 0 only after an earlier call reported records still cached; the byte passed is
 				// then 0 and nothing is read from the file.
-				short zeroBasedDatIndex = m_t01Lib.getT01RecordByByte(inByte,ref errorCode,useCache,ref recordsLeft);
+				short zeroBasedDatIndex = getRecordByByte(inByte,ref errorCode,useCache,ref recordsLeft);
 				if (recordsLeft != 0)
 				{
 					m_t01HasCachedRecords = true;
@@ -699,6 +699,14 @@ namespace brimeto.file
 		}
 
 		/// <summary>
+		/// Feeds one byte to the decoder. A T01 file may leave records cached (recordsLeft).
+		/// </summary>
+		protected virtual short getRecordByByte(byte inByte, ref Ct01lib.errors errorCode, byte useCache, ref byte recordsLeft)
+		{
+			return m_t01Lib.getT01RecordByByte(inByte,ref errorCode,useCache,ref recordsLeft);
+		}
+
+		/// <summary>
 		/// Resetting the decoder together with the file position keeps its state in step with the
 		/// bytes that will be read next.
 		/// </summary>
@@ -746,7 +754,7 @@ namespace brimeto.file
 		private const byte preamble = (byte)0x74; 
 		private const int nBytesInHeader = 4;
 
-		private Ct01lib m_t01Lib = new Ct01lib(false);
+		protected Ct01lib m_t01Lib = new Ct01lib(false);
 		private CdatHeader m_datHeader = new CdatHeader();
 		private bool m_firstTimeCalled = true;
 		private bool m_foundBlock;

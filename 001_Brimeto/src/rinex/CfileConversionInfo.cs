@@ -1,14 +1,13 @@
 // CfileConversionInfo: per-file conversion settings read by CrinexConverter.convert and the RINEX writers.
 using System.IO;
 using System.ComponentModel;
-using System.Resources;
 
 namespace brimeto.rinex
 {
 	/// <summary>
 	/// Settings for converting one input file. The properties carry the attributes for a
 	/// PropertyGrid; the resource keys are also the names used in a configuration file. Every
-	/// string is kept non-null because the header writers take its Length.
+	/// string starts non-null because the header writers take its Length.
 	/// </summary>
 	public class CfileConversionInfo
 	{
@@ -63,14 +62,7 @@ namespace brimeto.rinex
 		/// </summary>
 		public CfileConversionInfo()
 		{
-			try
-			{
-				m_antCorrection = new CantCorrConverter().getCorr(antCorrTypeT.measuredToARP);
-			}
-			catch (MissingManifestResourceException)
-			{
-				m_antCorrection = "";
-			}
+			m_antCorrection = new CantCorrConverter().getCorr(antCorrTypeT.measuredToARP);
 		}
 
 		private FileInfo m_inFileinfo = null;
@@ -101,7 +93,7 @@ namespace brimeto.rinex
 		public string outFilePath
 		{
 			get { return m_outFilePath; }
-			set { m_outFilePath = (value == null) ? "" : value; }
+			set { m_outFilePath = value; }
 		}
 
 		private string m_outFilePrefix = "";
@@ -109,7 +101,7 @@ namespace brimeto.rinex
 		public string outFilePrefix
 		{
 			get { return m_outFilePrefix; }
-			set { m_outFilePrefix = (value == null) ? "" : value; }
+			set { m_outFilePrefix = value; }
 		}
 
 		private string m_outFileExt = CfileExtConverter.getExt(extTypeT.yyo_yyn_yym);
@@ -120,7 +112,7 @@ namespace brimeto.rinex
 		public string outFileExt
 		{
 			get { return m_outFileExt; }
-			set { m_outFileExt = (value == null) ? "" : value; }
+			set { m_outFileExt = value; }
 		}
 
 		private verTypeT m_outFileVersion = verTypeT.ver304;
@@ -152,7 +144,7 @@ namespace brimeto.rinex
 		public string runBy
 		{
 			get { return m_runBy; }
-			set { m_runBy = (value == null) ? "" : value; }
+			set { m_runBy = value; }
 		}
 
 		private string m_observer = "";
@@ -160,7 +152,7 @@ namespace brimeto.rinex
 		public string observer
 		{
 			get { return m_observer; }
-			set { m_observer = (value == null) ? "" : value; }
+			set { m_observer = value; }
 		}
 
 		private string m_agency = "";
@@ -168,7 +160,7 @@ namespace brimeto.rinex
 		public string agency
 		{
 			get { return m_agency; }
-			set { m_agency = (value == null) ? "" : value; }
+			set { m_agency = value; }
 		}
 
 		private string m_markerName = "";
@@ -176,7 +168,7 @@ namespace brimeto.rinex
 		public string markerName
 		{
 			get { return m_markerName; }
-			set { m_markerName = (value == null) ? "" : value; }
+			set { m_markerName = value; }
 		}
 
 		private string m_markerNumber = "";
@@ -184,7 +176,7 @@ namespace brimeto.rinex
 		public string markerNumber
 		{
 			get { return m_markerNumber; }
-			set { m_markerNumber = (value == null) ? "" : value; }
+			set { m_markerNumber = value; }
 		}
 
 		private string m_markerType = CmarkerTypeConverter.getMarkerType(markerTypeT.NON_GEODETIC);
@@ -196,7 +188,7 @@ namespace brimeto.rinex
 		public string markerType
 		{
 			get { return m_markerType; }
-			set { m_markerType = (value == null) ? "" : value; }
+			set { m_markerType = value; }
 		}
 
 		private double m_markerApproxX = 0.0;
@@ -228,7 +220,7 @@ namespace brimeto.rinex
 		public string antennaType
 		{
 			get { return m_antennaType; }
-			set { m_antennaType = (value == null) ? "" : value; }
+			set { m_antennaType = value; }
 		}
 
 		private string m_antCorrection;
@@ -258,7 +250,7 @@ namespace brimeto.rinex
 		public string antSerialNumber
 		{
 			get { return m_antSerialNumber; }
-			set { m_antSerialNumber = (value == null) ? "" : value; }
+			set { m_antSerialNumber = value; }
 		}
 
 		private string m_antDisplayName = "";
@@ -266,7 +258,7 @@ namespace brimeto.rinex
 		public string antDisplayName
 		{
 			get { return m_antDisplayName; }
-			set { m_antDisplayName = (value == null) ? "" : value; }
+			set { m_antDisplayName = value; }
 		}
 
 		private bool m_antInitiallyMoving = false;
@@ -282,7 +274,7 @@ namespace brimeto.rinex
 		public string rcvrType
 		{
 			get { return m_rcvrType; }
-			set { m_rcvrType = (value == null) ? "" : value; }
+			set { m_rcvrType = value; }
 		}
 
 		private string m_rcvrSerialNumber = "";
@@ -290,7 +282,7 @@ namespace brimeto.rinex
 		public string rcvrSerialNumber
 		{
 			get { return m_rcvrSerialNumber; }
-			set { m_rcvrSerialNumber = (value == null) ? "" : value; }
+			set { m_rcvrSerialNumber = value; }
 		}
 
 		private string m_rcvrVersion = "";
@@ -298,7 +290,7 @@ namespace brimeto.rinex
 		public string rcvrVersion
 		{
 			get { return m_rcvrVersion; }
-			set { m_rcvrVersion = (value == null) ? "" : value; }
+			set { m_rcvrVersion = value; }
 		}
 
 		private string m_rcvrDisplayName = "";
@@ -306,7 +298,7 @@ namespace brimeto.rinex
 		public string rcvrDisplayName
 		{
 			get { return m_rcvrDisplayName; }
-			set { m_rcvrDisplayName = (value == null) ? "" : value; }
+			set { m_rcvrDisplayName = value; }
 		}
 
 		private bool m_logDoppler = false;

@@ -217,9 +217,7 @@ namespace brimeto.rinex
                 epoch.satNum = meast.prn;
                 bool flag = (meast.flags1 & 1) > 0;
                 bool flag2 = (meast.flags1 & 2) > 0;
-                // flag3 reads the same bit as flag2, so L1 and L2 phase always carry the same
-                // loss-of-lock marker.
-                bool flag3 = (meast.flags1 & 2) > 0;
+                bool flag3 = (meast.flags1 & 4) > 0;
                 bool flag6 = (meast.flags1 & 0x10) > 0;
                 bool flag7 = (meast.flags1 & 0x20) > 0;
                 bool flag8 = (meast.flags1 & 0x40) > 0;
