@@ -41,11 +41,9 @@
 #define ANT_CATALOG_FILE "antenna_catalog.txt"
 #define ANT_METHODS      10
 
-/* AntennaAttributeType.cs values served from the catalog */
-#define ANT_NAME         0
+/* the AntennaAttributeType.cs values the Antenna class asks for */
 #define ANT_CHARCODE     5
 #define ANT_TYPE         7
-#define ANT_RINEX_METHOD 9
 #define ANT_RINEX_NAME   10
 
 /* AntennaDllProxy.AntDescriptor_t */
@@ -270,12 +268,9 @@ int32_t ant_GetNextAntennaEntry(char *AntGroupName, int16_t *AntTableIndex, AntD
     memset(AntDescriptor, 0, sizeof *AntDescriptor);
     memcpy(AntDescriptor->szName, a->name, sizeof a->name);
     AntDescriptor->Type = a->type;
-    AntDescriptor->DefaultMethod = a->rinexMethod;
-    for (i = ANT_METHODS - 1; i >= 0; i--) {
+    AntDescriptor->DefaultMethod = a->rinexMethod;  /* -1: none */
+    for (i = 0; i < ANT_METHODS; i++)
         AntDescriptor->SupportedMethods[i] = a->defined[i] ? 1 : 0;
-        if (a->rinexMethod < 0 && a->defined[i])
-            AntDescriptor->DefaultMethod = i;   /* else the lowest defined method */
-    }
     ++*AntTableIndex;
     return 0;
 }
@@ -294,19 +289,11 @@ int32_t ant_GetAntennaAttribute(char *AntennaName, int32_t AttributeID, char *At
         return 0;
 
     switch (AttributeID) {
-    case ANT_NAME:
-        strcpy(Attribute, a->name);
-        return 1;
     case ANT_CHARCODE:
         strcpy(Attribute, a->charCode);
         return 1;
     case ANT_TYPE:
         sprintf(Attribute, "%ld", (long)a->type);
-        return 1;
-    case ANT_RINEX_METHOD:
-        if (a->rinexMethod < 0)
-            return 0;
-        sprintf(Attribute, "%d", a->rinexMethod);
         return 1;
     case ANT_RINEX_NAME:
         strcpy(Attribute, a->rinexName);
