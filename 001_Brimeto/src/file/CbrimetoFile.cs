@@ -1359,12 +1359,14 @@ namespace brimeto.file
 						m_LocRM.GetString("strErrorBufferOverflow"));
 				}
 				byte[] tempBuffer = m_inputStream.ReadBytes(nBytes);
-				// Only the bytes actually read are copied. A short read leaves the rest of the
-				// destination unchanged.
+				// Only the bytes actually read are copied. ReadBytes does not throw at the end of
+				// the stream, so a short read is reported here as end of input.
 				for (int i = 0; i < tempBuffer.Length; i++)
 				{
 					bytes[i+offset] = tempBuffer[i];
 				}
+				if (tempBuffer.Length < nBytes)
+					throw new EndOfStreamException();
 			}
 			catch (EndOfStreamException e)
 			{

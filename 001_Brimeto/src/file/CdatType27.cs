@@ -376,17 +376,20 @@ namespace brimeto.file
                 }
                 outStream.Write(m_blockLength);             // 0
                 outStream.Write(m_svID);                    // 1
-                outStream.Write(m_svType);                  // 2
-                outStream.Write(m_antennaNumber);           // 3
-                outStream.Write(m_svChannel);               // 4
-                outStream.Write(m_nBlocks);                 // 5
-                outStream.Write(m_elevation);               // 6
-                outStream.Write(m_azimuth);                 // 8
-                outStream.Write(m_flags);                   // 10
-                outStream.Write(m_flags2);                  // 11
-                outStream.Write(m_geometricSlipCounter);    // 12
-                outStream.Write(m_ionSlipCounter);          // 13
-                outStream.Write(m_reserved);                // 14	
+                outStream.Write((byte)(m_svType | (m_antennaNumber << 6))); // 2, antenna number in the top two bits
+                outStream.Write(m_svChannel);               // 3
+                outStream.Write(m_nBlocks);                 // 4
+                outStream.Write(m_elevation);               // 5
+                outStream.Write(m_azimuth);                 // 7
+                outStream.Write(m_flags);                   // 9
+                if((m_flags & 0x80) != 0) {
+                    outStream.Write(m_flags2);              // 10
+                    if((m_flags2 & 0x80) != 0) {
+                        outStream.Write(m_geometricSlipCounter);    // 11
+                        outStream.Write(m_ionSlipCounter);          // 12
+                        outStream.Write(m_reserved);                // 13
+                    }
+                }
             }
         }
 

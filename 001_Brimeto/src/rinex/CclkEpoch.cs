@@ -68,7 +68,7 @@ namespace brimeto.rinex
             strw.Write(" {0,2:D2}", local.min);
             // Full four-digit year and seconds with three decimals here, unlike the met and tilt
             // lines.
-            strw.Write(" {0,6:F3}", local.sec);
+            strw.Write(" {0,8:F3}", local.sec);
             // print the number of data values
             strw.Write(" {0,3:D}   ", m_numDataValues);
             // print the first data item

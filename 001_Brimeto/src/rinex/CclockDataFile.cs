@@ -449,7 +449,7 @@ namespace brimeto.rinex
         {
             get
             {
-                return (int)m_clkTypeList.Length;
+                return (int)m_numberClkTypes;
             }
         }
         public clkTypeT[] clkTypeList
@@ -924,6 +924,7 @@ namespace brimeto.rinex
                     appendToWarningMessages(countString);
                     return true;
                 }
+                m_clkRefList[refClkCount] = new CanalysisClkRefData();
                 m_clkRefList[refClkCount].rcvrSatName = inputRec.Substring(0, 4);
                 m_clkRefList[refClkCount].refClockID = inputRec.Substring(5, 20);
                 emsg = inputRec.Substring(40, 19);
@@ -958,6 +959,7 @@ namespace brimeto.rinex
                     appendToWarningMessages(countString);
                     return true;
                 }
+                m_solnStnList[solnStnCount] = new CsolnStnNameData();
                 m_solnStnList[solnStnCount].stnRcvrName = inputRec.Substring(0, 4);
                 m_solnStnList[solnStnCount].stnRcvrID = inputRec.Substring(5, 20);
                 emsg = inputRec.Substring(25, 11);
