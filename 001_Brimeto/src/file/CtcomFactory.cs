@@ -69,6 +69,9 @@ namespace brimeto.file
 								        break;
                 case 27:
 								        temp = new CtcomTypex55_27();
+                  break;
+                case 28:
+								        temp = new CtcomTypex55_28();
 								        break;
                 default:
                   temp = new CtcomUnknown();

@@ -101,6 +101,11 @@ namespace brimeto.file
 										fileStatus.updateTime(((CdatType28_4)inRecord).tow,((CdatType28_4)inRecord).week);
 										break;
 									}
+								case 14: {	// Ephemeris (QZSS)
+										inRecord = ((CtcomTypex55_14)packet).ToDatType28_5();
+										fileStatus.updateTime((int)((CdatType28_5)inRecord).tow,((CdatType28_5)inRecord).week);
+										break;
+									}
 								case 21: {	// Ionosphere
 										inRecord = ((CtcomTypex55_21)packet).ToDatType28_11();
 										fileStatus.updateTime((int)((CdatType28_11)inRecord).tow,((CdatType28_11)inRecord).week);
@@ -114,6 +119,11 @@ namespace brimeto.file
 								case 25: {	// Almanac (GPS)
 										inRecord = ((CtcomTypex55_25)packet).ToDatType28_13();
 										fileStatus.updateTime((int)((CdatType28_13)inRecord).tow,((CdatType28_13)inRecord).week);
+										break;
+									}
+								case 28: {	// Orbit parameters (GPS)
+										inRecord = ((CtcomTypex55_28)packet).ToDatType28_14();
+										fileStatus.updateTime((int)((CdatType28_14)inRecord).tow_msg10,((CdatType28_14)inRecord).week);
 										break;
 									}
 								case 27: {	// Integrity Data (GPS)

@@ -130,12 +130,13 @@ namespace brimeto.file
 
         /// <summary>
         /// Copies the decoded values into the internal record used for the exchange-format
-        /// conversion. satelliteID and satType are not set on it here.
+        /// conversion. satType is not set on it here.
         /// </summary>
         public CdatType28_14 ToDatType28_14()
         {
             CdatType28_14 x = new CdatType28_14();
-            x.subType = 15;
+            x.subType = 14;
+            x.satelliteID = this.m_satelliteID;
             x.source = this.m_source;
             x.week = this.m_week;
             x.top = this.m_top;
@@ -157,8 +158,8 @@ namespace brimeto.file
             x.cic = this.m_cic;
             x.crs = this.m_crs;
             x.crc = this.m_crc;
-            x.cus = this.m_cuc;
-            x.cuc = this.m_cus;
+            x.cus = this.m_cus;
+            x.cuc = this.m_cuc;
             x.ura_ed_Index = this.m_URA_ED_Index;
             x.flag1 = this.m_flags1;
             x.flag2 = this.m_flags2;

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using Xunit;
+
+namespace Brimeto.Tests
+{
+	/// <summary>
+	/// RT17/RT27 packet streams (.rt17) converted from the start. Packets are framed as CtcomFile
+	/// reads them: 02, status, type, length, data, byte sum of status to data, 03; the fields in the
+	/// data are big-endian.
+	/// </summary>
+	[Collection("CurrentDirectory")]
+	public class StreamTests
+	{
+		const int Week = 2300;
+		const double Tow = 345600;	// 2024-02-08 00:00:00 GPS
+
+		[Fact]
+		public void RawMeasurementsAndEphemerisConvertToObservationAndNavigationFiles()
+		{
+			string dir = Run(Ephemeris(5),
+				Raw(0, 0x01, Concise(Tow, Sv(5, 0), Sv(12, 0))),
+				Raw(0, 0x00, Expanded(Tow + 1, Sv(5, 1), Sv(12, 1))),
+				Raw(6, 0x00, Epoch27(Tow + 2, Sv(5, 2), Sv(12, 2)), 2));
+			string[] obs = Body(Path.Combine(dir, "x.24o"));
+
+			for (int k = 0; k < 3; k++)
+			{
+				int e = Array.IndexOf(obs, "> 2024 02 08 00 00  " + k + ".0000000  0  2");
+				Assert.True(e >= 0, "epoch " + k);
+				AssertSv(obs[e + 1], Sv(5, k));
+				AssertSv(obs[e + 2], Sv(12, k));
+			}
+			Assert.StartsWith("G05 2024 02 08 02 00 00", Body(Path.Combine(dir, "x.24n"))[0]);
+		}
+
+		[Fact]
+		public void PacketWithBadChecksumIsSkippedAndLaterPacketsConvert()
+		{
+			byte[] bad = Raw(6, 0x00, Epoch27(Tow + 1, Sv(7, 1)));
+			bad[bad.Length - 2]++;
+			// The ephemeris gives the start of logging, which names the files (.24o).
+			string[] obs = Body(Path.Combine(Run(Ephemeris(5), Raw(6, 0x00, Epoch27(Tow, Sv(5, 0))), bad,
+				Raw(6, 0x00, Epoch27(Tow + 2, Sv(12, 2)))), "x.24o"));
+
+			Assert.Equal(new[] { "> 2024 02 08 00 00  0.0000000  0  1", "> 2024 02 08 00 00  2.0000000  0  1" },
+				Array.FindAll(obs, l => l.StartsWith(">")));
+			AssertSv(obs[Array.IndexOf(obs, "> 2024 02 08 00 00  2.0000000  0  1") + 1], Sv(12, 2));
+		}
+
+		/// <summary>One satellite of epoch k: PRN, pseudorange (m) and L1 phase (cycles).</summary>
+		static double[] Sv(int prn, int k)
+		{
+			return new double[] { prn, 20000000 + prn * 100000 + k * 100, 100000000.5 + prn * 1000 + k };
+		}
+
+		static void AssertSv(string line, double[] sv)
+		{
+			Assert.StartsWith(string.Format(CultureInfo.InvariantCulture, "G{0:00}  {1:0.000}", sv[0], sv[1]), line);
+			Assert.Contains((-sv[2]).ToString("0.000", CultureInfo.InvariantCulture), line);
+		}
+
+		/// <summary>
+		/// Writes the packets to x.rt17 in a fresh folder, runs the start there on that relative
+		/// name and returns the folder.
+		/// </summary>
+		static string Run(params byte[][] packets)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(dir);
+			string cwd = Environment.CurrentDirectory;
+			try
+			{
+				Environment.CurrentDirectory = dir;
+				using (FileStream f = File.Create("x.rt17"))
+					foreach (byte[] p in packets)
+						f.Write(p, 0, p.Length);
+				object rc = typeof(brimeto.convertToRinex.CcommandLine).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "x.rt17" } });
+				Assert.Equal(0, rc);
+				return dir;
+			}
+			finally
+			{
+				Environment.CurrentDirectory = cwd;
+			}
+		}
+
+		/// <summary>The lines of a RINEX file after its header.</summary>
+		static string[] Body(string path)
+		{
+			string[] lines = File.ReadAllLines(path);
+			int end = Array.FindIndex(lines, l => l.TrimEnd().EndsWith("END OF HEADER"));
+			return new List<string>(lines).GetRange(end + 1, lines.Length - end - 1).ToArray();
+		}
+
+		// ---- packets ----
+
+		static byte[] Packet(byte type, byte[] data)
+		{
+			List<byte> p = new List<byte> { 0x02, 0x00, type, (byte)data.Length };
+			p.AddRange(data);
+			byte sum = 0;
+			for (int i = 1; i < p.Count; i++)
+				sum += p[i];
+			p.Add(sum);
+			p.Add(0x03);
+			return p.ToArray();
+		}
+
+		/// <summary>
+		/// 0x57 raw data of one sub-type: the body is cut into the given number of pages, each with
+		/// the sub-type, page number and total in one byte, reply number and message flags.
+		/// </summary>
+		static byte[] Raw(byte subType, byte flags, Be body, int pages = 1)
+		{
+			byte[] all = body.ToArray();
+			List<byte> stream = new List<byte>();
+			int size = (all.Length + pages - 1) / pages;
+			for (int page = 1; page <= pages; page++)
+			{
+				List<byte> data = new List<byte> { subType, (byte)(page << 4 | pages), 1, flags };
+				for (int i = (page - 1) * size; i < Math.Min(all.Length, page * size); i++)
+					data.Add(all[i]);
+				stream.AddRange(Packet(0x57, data.ToArray()));
+			}
+			return stream.ToArray();
+		}
+
+		/// <summary>Sub-type 0, concise blocks: L1 C/A and phase valid (flags1 0x50), no L2.</summary>
+		static Be Concise(double tow, params double[][] svs)
+		{
+			Be b = new Be().F8(tow * 1000).F8(0).U(svs.Length, 1);
+			foreach (double[] sv in svs)
+				b.U((long)sv[0], 1).U(0x50, 1).U(0, 1).U(45, 1).U(120, 2).U(180, 1).F8(sv[1]).F8(sv[2]).F4(-1000);
+			return b;
+		}
+
+		/// <summary>Sub-type 0, expanded blocks (8-byte values, status byte, 2-byte elevation).</summary>
+		static Be Expanded(double tow, params double[][] svs)
+		{
+			Be b = new Be().F8(tow * 1000).F8(0).U(svs.Length, 1);
+			foreach (double[] sv in svs)
+				b.U((long)sv[0], 1).U(0x50, 1).U(0, 1).U(0, 1).U(45, 2).U(120, 2).F8(45).F8(sv[1]).F8(sv[2]).F8(-1000).F8(0);
+			return b;
+		}
+
+		/// <summary>
+		/// Sub-type 6: epoch header, then per GPS satellite a header and one L1 C/A block with
+		/// phase, code and Doppler valid (flags 0x27): range in 1/128 m, phase in 1/32768 cycle.
+		/// </summary>
+		static Be Epoch27(double tow, params double[][] svs)
+		{
+			Be b = new Be().U(12, 1).U(Week, 2).U((long)(tow * 1000), 4).U(0, 3).U(svs.Length, 1).U(0, 1);
+			foreach (double[] sv in svs)
+				b.U(8, 1).U((long)sv[0], 1).U(0, 1).U(1, 1).U(1, 1).U(45, 1).U(60, 1).U(0, 1)
+					.U(20, 1).U(0, 1).U(0, 1).U(450, 2).U((long)(sv[1] * 128), 4).U((long)(sv[2] * 32768), 6)
+					.U(0, 1).U(0x27, 1).U(-1000 * 256, 3);
+			return b;
+		}
+
+		/// <summary>0x55 sub-type 1, GPS ephemeris, toc = toe = 02:00.</summary>
+		static byte[] Ephemeris(int prn)
+		{
+			Be b = new Be().U(1, 1).U(prn, 1).U(Week, 2).U(33, 2).U(0, 1).U(33, 1)
+				.U((long)Tow, 4).U((long)Tow + 7200, 4).U((long)Tow + 7200, 4);
+			double[] values = new double[19];	// tGD, af2, af1, af0, crs, dn, m0, cuc, e, cus, sqrtA, ...
+			values[3] = 1e-5;
+			values[8] = 0.01;
+			values[10] = 5153.7;
+			foreach (double v in values)
+				b.F8(v);
+			return Packet(0x55, b.U(0, 4).ToArray());
+		}
+
+		/// <summary>Big-endian field writer.</summary>
+		class Be
+		{
+			readonly List<byte> m_bytes = new List<byte>();
+
+			public Be U(long value, int width)
+			{
+				for (int i = width - 1; i >= 0; i--)
+					m_bytes.Add((byte)(value >> (8 * i)));
+				return this;
+			}
+			public Be F8(double value) { return U(BitConverter.DoubleToInt64Bits(value), 8); }
+			public Be F4(float value) { return U(BitConverter.ToInt32(BitConverter.GetBytes(value), 0), 4); }
+			public byte[] ToArray() { return m_bytes.ToArray(); }
+		}
+	}
+}
