@@ -106,8 +106,6 @@ namespace brimeto.convertToRinex
 			{
 				Console.WriteLine(m_LocRM.GetString("strScanning") + fileInfo.Name);
 				reader.performScan();
-				if (reader.warningMessages.Length > 0)
-					Console.WriteLine(reader.warningMessages);
 				if (reader.errorMessages.Length > 0)
 					Console.Error.WriteLine(reader.errorMessages);
 				status = reader.fileStatus;
@@ -142,6 +140,8 @@ namespace brimeto.convertToRinex
 					setting.Value.SetValue(info, value);
 				}
 			}
+			// Absolute, because Mono deletes an empty output joined with "\\" only on an absolute path.
+			info.outFilePath = Path.GetFullPath(info.outFilePath);
 			converter.convert(info, status);
 			return true;
 		}

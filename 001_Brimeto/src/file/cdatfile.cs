@@ -322,7 +322,7 @@ namespace brimeto.file
 									record = new CdatType28_14();
 									record.header = datHeader;
 									record.readFromStream(datStream);
-									fileStatus.updateTime((int)((CdatType28_14)record).tow_msg10, ((CdatType28_13)record).week);
+									fileStatus.updateTime((int)((CdatType28_14)record).tow_msg10, ((CdatType28_14)record).week);
 									break;
 								case 15:
 									record = new CdatType28_15();
