@@ -11,20 +11,26 @@ namespace Brimeto.Tests
 	/// reads them: 02, status, type, length, data, byte sum of status to data, 03; the fields in the
 	/// data are big-endian.
 	/// </summary>
-	[Collection("CurrentDirectory")]
-	public class StreamTests
+	public class StreamTests : IDisposable
 	{
+		readonly Start m_start = new Start();
+
+		public void Dispose()
+		{
+			m_start.Dispose();
+		}
+
 		const int Week = 2300;
 		const double Tow = 345600;	// 2024-02-08 00:00:00 GPS
 
 		[Fact]
 		public void RawMeasurementsAndEphemerisConvertToObservationAndNavigationFiles()
 		{
-			string dir = Run(Ephemeris(5),
+			Run(Ephemeris(5),
 				Raw(0, 0x01, Concise(Tow, Sv(5, 0), Sv(12, 0))),
 				Raw(0, 0x00, Expanded(Tow + 1, Sv(5, 1), Sv(12, 1))),
 				Raw(6, 0x00, Epoch27(Tow + 2, Sv(5, 2), Sv(12, 2)), 2));
-			string[] obs = Body(Path.Combine(dir, "x.24o"));
+			string[] obs = Start.body("x.24o");
 
 			for (int k = 0; k < 3; k++)
 			{
@@ -33,7 +39,7 @@ namespace Brimeto.Tests
 				AssertSv(obs[e + 1], Sv(5, k));
 				AssertSv(obs[e + 2], Sv(12, k));
 			}
-			Assert.StartsWith("G05 2024 02 08 02 00 00", Body(Path.Combine(dir, "x.24n"))[0]);
+			Assert.StartsWith("G05 2024 02 08 02 00 00", Start.body("x.24n")[0]);
 		}
 
 		[Fact]
@@ -42,8 +48,8 @@ namespace Brimeto.Tests
 			byte[] bad = Raw(6, 0x00, Epoch27(Tow + 1, Sv(7, 1)));
 			bad[bad.Length - 2]++;
 			// The ephemeris gives the start of logging, which names the files (.24o).
-			string[] obs = Body(Path.Combine(Run(Ephemeris(5), Raw(6, 0x00, Epoch27(Tow, Sv(5, 0))), bad,
-				Raw(6, 0x00, Epoch27(Tow + 2, Sv(12, 2)))), "x.24o"));
+			Run(Ephemeris(5), Raw(6, 0x00, Epoch27(Tow, Sv(5, 0))), bad, Raw(6, 0x00, Epoch27(Tow + 2, Sv(12, 2))));
+			string[] obs = Start.body("x.24o");
 
 			Assert.Equal(new[] { "> 2024 02 08 00 00  0.0000000  0  1", "> 2024 02 08 00 00  2.0000000  0  1" },
 				Array.FindAll(obs, l => l.StartsWith(">")));
@@ -62,37 +68,13 @@ namespace Brimeto.Tests
 			Assert.Contains((-sv[2]).ToString("0.000", CultureInfo.InvariantCulture), line);
 		}
 
-		/// <summary>
-		/// Writes the packets to x.rt17 in a fresh folder, runs the start there on that relative
-		/// name and returns the folder.
-		/// </summary>
-		static string Run(params byte[][] packets)
+		/// <summary>Writes the packets to x.rt17 and runs the start on it.</summary>
+		void Run(params byte[][] packets)
 		{
-			string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-			Directory.CreateDirectory(dir);
-			string cwd = Environment.CurrentDirectory;
-			try
-			{
-				Environment.CurrentDirectory = dir;
-				using (FileStream f = File.Create("x.rt17"))
-					foreach (byte[] p in packets)
-						f.Write(p, 0, p.Length);
-				object rc = typeof(brimeto.convertToRinex.CcommandLine).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "x.rt17" } });
-				Assert.Equal(0, rc);
-				return dir;
-			}
-			finally
-			{
-				Environment.CurrentDirectory = cwd;
-			}
-		}
-
-		/// <summary>The lines of a RINEX file after its header.</summary>
-		static string[] Body(string path)
-		{
-			string[] lines = File.ReadAllLines(path);
-			int end = Array.FindIndex(lines, l => l.TrimEnd().EndsWith("END OF HEADER"));
-			return new List<string>(lines).GetRange(end + 1, lines.Length - end - 1).ToArray();
+			using (FileStream f = File.Create("x.rt17"))
+				foreach (byte[] p in packets)
+					f.Write(p, 0, p.Length);
+			Assert.Equal(0, m_start.main("x.rt17"));
 		}
 
 		// ---- packets ----
