@@ -466,7 +466,7 @@ namespace brimeto.file {
       /// Maps block type and track type to a band and attribute. Block and track combinations not
       /// listed give attribute none. An unknown block type gives band X with attribute none.
       /// </summary>
-      private static brimeto.rinex.CobsType obsTypeFactory(byte svType, brimeto.rinex.obsTypeV3 obsType, byte blockType, byte trackType) {
+      internal static brimeto.rinex.CobsType obsTypeFactory(byte svType, brimeto.rinex.obsTypeV3 obsType, byte blockType, byte trackType) {
         brimeto.rinex.obsBandV3 obsBand = brimeto.rinex.obsBandV3.X;
         brimeto.rinex.obsAttributeV3 attr = brimeto.rinex.obsAttributeV3.none;
 
@@ -609,6 +609,9 @@ namespace brimeto.file {
           case 5: // Galileo E6 = L6
             obsBand = brimeto.rinex.obsBandV3.E6;
             switch (trackType) {
+              case 31: // QZSS L6 (C6S/L6S), counted with phase even without the half-cycle flag
+                attr = brimeto.rinex.obsAttributeV3.S;
+                break;
               case 36: // galileo
                 attr = brimeto.rinex.obsAttributeV3.X;
                 break;
