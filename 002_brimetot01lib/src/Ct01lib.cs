@@ -129,9 +129,9 @@ namespace brimeto.t01lib
 
 			short retVal = t01dll_getT01RecordByByte(m_t01Info, aByte, pError, moreData, pMoreRec);
 
-			// The error slot is only read when the return value is 0. On a nonzero return,
-			// errorCode stays none.
-			if (retVal == 0)
+			// The error slot is read when the return value is 0 or negative (an error). On a
+			// completed record, errorCode stays none.
+			if (retVal <= 0)
 				errorCode = (errors) Marshal.ReadByte(pError);
 
 			// pMoreRecords is read whatever the return value is.
@@ -155,7 +155,7 @@ namespace brimeto.t01lib
 
 			short retVal = t01dll_getT00RecordByByte(m_t01Info, aByte, pError);
 				
-			if (retVal == 0)
+			if (retVal <= 0)
 				errorCode = (errors) Marshal.ReadByte(pError);
 
 			Marshal.FreeCoTaskMem(pError);
