@@ -569,6 +569,7 @@ namespace brimeto.rinex
 					}
 				}
 				// 5.0 END
+				datFile.Dispose();
 			}
 			else if ((file.inFileType == CfileConversionInfo.fileTypeT.rt17File) ||
 				(file.inFileType == CfileConversionInfo.fileTypeT.rt27File))
@@ -805,9 +806,9 @@ namespace brimeto.rinex
 
 			fileNameStr += refTimeYear.year.ToString();
 
-			fileNameStr += refTimeYear.dayOfYear.ToString();
-			fileNameStr += refTimeYear.hour.ToString();
-			fileNameStr += refTimeYear.min.ToString();
+			fileNameStr += refTimeYear.dayOfYear.ToString("D3");
+			fileNameStr += refTimeYear.hour.ToString("D2");
+			fileNameStr += refTimeYear.min.ToString("D2");
 			fileNameStr += "_";
 
 			UInt32 recordingData;
