@@ -245,6 +245,10 @@ namespace brimeto.file
 								break;
 							case 29: returnRecord = new CdatType16_29();
 								break;
+							case 30: returnRecord = new CdatType16_30();
+								break;
+							case 31: returnRecord = new CdatType16_31();
+								break;
 							case 43: returnRecord = new CdatType16_43();
 								break;
 							case 199: returnRecord = new CdatType16_199();

@@ -145,6 +145,9 @@ namespace brimeto.file
 								case 30: //0x1E:
 									record = new CdatType16_30();
 									break;
+								case 31: //0x1F:
+									record = new CdatType16_31();
+									break;
 								case 43: //0x2B:
 									record = new CdatType16_43();
 									break;

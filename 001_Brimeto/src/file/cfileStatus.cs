@@ -237,7 +237,7 @@ namespace brimeto.file {
             measStartTime = brimeto.datetime.CdateTime.invalidTime;
           }
         } else {
-          measStartTime = brimeto.datetime.CdateTime.invalidTime;
+          return; // a leading roving occupation is no single static site
         }
 
         // With a roving second occupation, the measurement span must also end no later than that
