@@ -77,6 +77,8 @@ namespace brimeto.file
         {
             outStream.Write(m_subType);
             outStream.Write(m_satelliteID);
+            outStream.Write(m_source);
+            outStream.Write(m_flags);
             outStream.Write(m_week);
             outStream.Write(m_tow);
             outStream.Write(m_ai0);
@@ -594,8 +596,8 @@ namespace brimeto.file
             outStream.Write(m_beta2);
             outStream.Write(m_beta3);
             outStream.Write(m_version);
-            outStream.Write(m_a1);
             outStream.Write(m_a0);
+            outStream.Write(m_a1);
             outStream.Write(m_tot);
         }
 

@@ -150,9 +150,9 @@ namespace brimeto.rinex
 					m_spare1 = 0.0;
 					m_spare2 = 0.0;
 										
-					// With the fit flag clear the interval stays 4, which is written as 0. With
-					// the flag set, the IODC table decides, and any value above 2 is written as 1.
-					double fitInterval = 4;
+					// With the fit flag clear the interval stays 2 hours, which is written as 0.
+					// With the flag set, the IODC table decides, and any value above 2 is written as 1.
+					double fitInterval = 2;
 					if (((gpsNavBits.flags >> 10) & 0x1) > 0)
 					{
 						fitInterval = computeFitInterval(Convert.ToInt32(gpsNavBits.iodc));

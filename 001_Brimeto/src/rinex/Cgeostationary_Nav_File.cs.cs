@@ -375,11 +375,11 @@ namespace brimeto.rinex
          COMMENT.first60 = new String('-', 59);
          rinexHeaderImage.appendRecord(COMMENT);
 
-         // CORR TO SYSTEM TIME
+         // TIME SYSTEM CORR
          if (m_refTimeYear != -9999)   
          {
             CheaderRecord CORRTOSYSTEMTIME = new CheaderRecord();
-            CORRTOSYSTEMTIME.label = m_headerRecs[(int)recType.timeCorrRec].recID;
+            CORRTOSYSTEMTIME.label = m_headerRecs[(int)recType.utcCorrRec].recID;
             // "SBUT" tag, then a0 right-aligned in 19 columns, followed by a1.
             CORRTOSYSTEMTIME.first60 = string.Format(m_provider, "SBUT   {0,19:G}{1}",
                              fortranDFormat(m_utcA0, 19, 12), fortranDFormat(m_utcA1, 19, 12));

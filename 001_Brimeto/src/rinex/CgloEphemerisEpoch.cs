@@ -54,7 +54,7 @@ namespace brimeto.rinex
 					// Versions below 3.02 take the message frame time from ephRecord.tk shifted
 					// back three hours, wrapped into 0..86399. Example: tk 7200 gives -3600, then
 					// 82800.
-					m_tk = ephRecord.tk - 3*60*60;
+					m_tk = (double)ephRecord.tk - 3*60*60;
 					if(m_tk < 0) 
 						m_tk += 24*60*60;
 				}
