@@ -62,12 +62,12 @@ namespace brimeto.rinex
     //  GNSS numbering of the gnssType byte of the EOP and ionosphere messages (0 G, 4 J, 5 C, 6 I)
     public enum gnssType
     {
-        GPS = 0, SBAS = 1, GLONASS = 2, GALILEO = 3, QZSS = 4, BEIDOU = 5, IRNSS = 6
+        GPS = 0, QZSS = 4, BEIDOU = 5, IRNSS = 6
     }
 
     public enum svSourceCode
     {
-        sourceGPS = gnssType.GPS, sourceQZSS = gnssType.QZSS
+        sourceQZSS = gnssType.QZSS
     }
 
     //  compared with a byte, so integer constants
