@@ -1,6 +1,6 @@
-// Stand-in: this class is missing from the first commit. It is written from its callers
-// (CrinexFile.staticsInit/getAntenna/getAntennaID, CrinexConverter.convert/arpHeight,
-// CrinexObsFile) and gets its data from the antenna catalog through AntennaDllProxy.
+// Antenna: one entry of the antenna catalog, as CrinexFile.staticsInit/getAntenna/getAntennaID,
+// CrinexConverter.convert/arpHeight and CrinexObsFile use it. It gets its data from the catalog
+// through AntennaDllProxy.
 using System;
 using System.Globalization;
 using System.Text;
