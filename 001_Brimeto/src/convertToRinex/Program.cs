@@ -125,8 +125,6 @@ namespace brimeto.convertToRinex
 			info.rcvrType = CrinexFile.getReceiver(status.rcvrType).Name;
 			info.rcvrSerialNumber = status.rcvrSerialnumber;
 			info.rcvrVersion = status.rcvrVersion;
-			info.observer = CrinexConverter.fileConversionDefaults.observer;
-			info.agency = CrinexConverter.fileConversionDefaults.agency;
 
 			if (parameters != null)
 			{
