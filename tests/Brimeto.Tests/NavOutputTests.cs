@@ -155,6 +155,8 @@ namespace Brimeto.Tests
 			Assert.Single(body, line => line.StartsWith("> STO C07"));
 			Assert.Equal(new[] { "G05", "R03", "R14", "E11", "J01", "J02", "I02", "C07", "C19", "S20" },
 				body.Where(line => line.StartsWith("> EPH")).Select(line => line.Substring(6, 3)).Distinct());
+			// GPS CNAV (28/14): sqrt(a0) = sqrt(26560000 m)
+			Assert.Contains("     0.000000000000e+00 1.230000000000e-02 0.000000000000e+00 5.153639490690e+03", body);
 			Assert.Contains("> EPH C19 CNV1", body);
 			// sqrt(42162200 m + delta_A) for a BeiDou MEO orbit, sqrt(a0) for QZSS.
 			Assert.Contains("C19 2026 03 10 01 59 46 6.500000000000e-04 0.000000000000e+00 0.000000000000e+00", body);

@@ -199,6 +199,7 @@ namespace brimeto.rinex
 
             m_top = type28record.top;
             m_toe = type28record.toe;
+            m_sqrtA = Math.Sqrt(type28record.a0);
             m_aDot = type28record.a_dot;
             m_deltan0 = type28record.deltan0;
             m_deltan0Dot = type28record.deltan0_dot;
@@ -211,6 +212,7 @@ namespace brimeto.rinex
             m_idot = type28record.idot;
             m_cis = type28record.cis;
             m_cic = type28record.cic;
+            m_crs = type28record.crs;
             m_crc = type28record.crc;
             m_cuc = type28record.cuc;
             m_cus = type28record.cus;
