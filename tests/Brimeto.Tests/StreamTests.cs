@@ -56,6 +56,31 @@ namespace Brimeto.Tests
 			AssertSv(obs[Array.IndexOf(obs, "> 2024 02 08 00 00  2.0000000  0  1") + 1], Sv(12, 2));
 		}
 
+		[Fact]
+		public void OrbitParameterPacketGivesGpsCnavEphemerisInRinex401()
+		{
+			// 0x55 sub-type 28 after the prn: source, week, top, toe, tow of messages 10 and 11, then
+			// a0, A dot, dn0, dn0 dot, M0, e, omega, Omega0, Omega dot, i0, idot, Cis, Cic, Crs, Crc,
+			// Cus, Cuc and three bytes.
+			Be orbit = new Be().U(28, 1).U(5, 1).U(2, 1).U(Week, 2).U((long)Tow, 4).U((long)Tow + 7200, 4).U((long)Tow, 4).U((long)Tow, 4);
+			double[] values = new double[17];
+			values[0] = 26560000.0;
+			values[13] = 23.5;
+			values[15] = 4e-6;
+			values[16] = -2e-6;
+			foreach (double v in values)
+				orbit.F8(v);
+			File.WriteAllLines("job.txt", new[] { "strOutFileVersion = 4.01" });
+			Run(new[] { "x.rt17", "@job.txt" }, Packet(0x55, orbit.U(0, 3).ToArray()), Raw(6, 0x00, Epoch27(Tow, Sv(5, 0))));
+
+			string[] nav = Start.body("x.24n");
+			int eph = Array.IndexOf(nav, "> EPH G05 CNAV");
+			Assert.True(eph >= 0);
+			// Crs; then Cuc, e, Cus and sqrt(a0)
+			Assert.Equal("     0.000000000000e+00 2.350000000000e+01 0.000000000000e+00 0.000000000000e+00", nav[eph + 2]);
+			Assert.Equal("    -2.000000000000e-06 0.000000000000e+00 4.000000000000e-06 5.153639490690e+03", nav[eph + 3]);
+		}
+
 		/// <summary>One satellite of epoch k: PRN, pseudorange (m) and L1 phase (cycles).</summary>
 		static double[] Sv(int prn, int k)
 		{
@@ -71,10 +96,15 @@ namespace Brimeto.Tests
 		/// <summary>Writes the packets to x.rt17 and runs the start on it.</summary>
 		void Run(params byte[][] packets)
 		{
+			Run(new[] { "x.rt17" }, packets);
+		}
+
+		void Run(string[] args, params byte[][] packets)
+		{
 			using (FileStream f = File.Create("x.rt17"))
 				foreach (byte[] p in packets)
 					f.Write(p, 0, p.Length);
-			Assert.Equal(0, m_start.main("x.rt17"));
+			Assert.Equal(0, m_start.main(args));
 		}
 
 		// ---- packets ----
