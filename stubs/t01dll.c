@@ -359,32 +359,37 @@ int16_t t01dll_getT00RecordByByte(void *state, uint8_t aByte, uint8_t *err)
 	return (int16_t)r;
 }
 
+/*
+ * The current record of the decoder for processT01Record / retrieveDATRecord: its index, or -1
+ * with *err set (7 for a NULL or unknown handle, 1 when no record is current).
+ */
+static int current_record(t01s_state *s, uint8_t *err)
+{
+	if (err != NULL)
+		*err = ERR_NONE;
+	if (s == NULL || s->cur == 0) {
+		if (err != NULL)
+			*err = (s == NULL) ? ERR_DECOMPRESSION : ERR_EOF;
+		return -1;
+	}
+	return (int)s->cur - 1;
+}
+
 uint16_t t01dll_processT01Record(void *state, int16_t t01RecType, int16_t *datRecType,
                                  uint8_t *err)
 {
 	t01s_state *s = as_state(state);
-	unsigned i;
+	int i = current_record(s, err);
 
-	if (err != NULL)
-		*err = ERR_NONE;
 	if (datRecType != NULL)
 		*datRecType = 0;
-	if (s == NULL) {
-		if (err != NULL)
-			*err = ERR_DECOMPRESSION;
+	if (i < 0)
 		return 0;
-	}
-	if (s->cur == 0) {
-		if (err != NULL)
-			*err = ERR_EOF;
-		return 0;
-	}
 	if (t01RecType != (int16_t)s->cur) {
 		if (err != NULL)
 			*err = ERR_DECOMPRESSION;
 		return 0;
 	}
-	i = s->cur - 1u;
 	if (datRecType != NULL)
 		*datRecType = (int16_t)s->payload[s->off[i] + 3u];
 	return s->rlen[i];
@@ -394,27 +399,11 @@ int32_t t01dll_retrieveDATRecord(void *state, int16_t datRecType, uint8_t *datRe
                                  uint8_t *err)
 {
 	t01s_state *s = as_state(state);
-	unsigned i;
+	int i = current_record(s, err);
 
-	if (err != NULL)
-		*err = ERR_NONE;
-	if (s == NULL) {
-		if (err != NULL)
-			*err = ERR_DECOMPRESSION;
+	if (i < 0)
 		return 0;
-	}
-	if (s->cur == 0) {
-		if (err != NULL)
-			*err = ERR_EOF;
-		return 0;
-	}
-	i = s->cur - 1u;
-	if (datRecType != (int16_t)s->payload[s->off[i] + 3u]) {
-		if (err != NULL)
-			*err = ERR_DECOMPRESSION;
-		return 0;
-	}
-	if (datRec == NULL) {
+	if (datRecType != (int16_t)s->payload[s->off[i] + 3u] || datRec == NULL) {
 		if (err != NULL)
 			*err = ERR_DECOMPRESSION;
 		return 0;
