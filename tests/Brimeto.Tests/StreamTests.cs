@@ -81,6 +81,38 @@ namespace Brimeto.Tests
 			Assert.Equal("    -2.000000000000e-06 0.000000000000e+00 4.000000000000e-06 5.153639490690e+03", nav[eph + 3]);
 		}
 
+		[Fact]
+		public void QzssAndGlonassEphemerisPacketsAreScannedAsTheirRecords()
+		{
+			// 0x55 sub-type 14 (QZSS J01) and sub-type 9 (GLONASS R03, channel 5, day 39 of 2024, toe 03:00 Moscow)
+			Be qzss = new Be().U(14, 1).U(193, 1).U(0, 1).U(Week, 2).U(33, 2).U(0, 1).U(33, 1)
+				.U((long)Tow, 4).U((long)Tow + 7200, 4).U((long)Tow + 7200, 4);
+			Be glonass = new Be().U(9, 1).U(3, 1).U(Week, 2).U((long)Tow, 4).U(Week, 2).U((long)Tow, 4)
+				.U(39, 2).U(12, 1).U(18, 1).U(0, 1).U(0, 4).U(0, 1).U(0, 1).U(5, 1).U(0, 1).U(1, 1).U(0, 1);
+			for (int i = 0; i < 19; i++)
+				qzss.F8(i == 10 ? 6493.0 : 0);
+			for (int i = 0; i < 14; i++)
+				glonass.F8(i == 0 ? 12345678.0 : 0);
+			Run(Packet(0x55, qzss.U(0, 4).ToArray()), Packet(0x55, glonass.ToArray()), Raw(6, 0x00, Epoch27(Tow, Sv(5, 0))));
+
+			Assert.StartsWith("J01 2024 02 08 02 00 00", Start.body("x.24q")[0]);
+			Assert.Equal("  1 R03  5", Start.header(File.ReadAllLines("x.24o"), "GLONASS SLOT / FRQ #"));
+		}
+
+		[Fact]
+		public void EpochsAfterALostPageConvertAndNameTheFileByTheirYear()
+		{
+			// Only 0x57/6 epochs, so the start of logging (the file's year) comes from them. The first
+			// epoch lost its second page; the next ones come with other reply numbers.
+			byte[] twoPages = Raw(6, 0x00, Epoch27(Tow, Sv(5, 0), Sv(12, 0)), 2);
+			byte[] firstPage = new byte[twoPages[3] + 6];
+			Array.Copy(twoPages, firstPage, firstPage.Length);
+			Run(firstPage, Raw(6, 0x00, Epoch27(Tow + 1, Sv(5, 1)), 1, 2), Raw(6, 0x00, Epoch27(Tow + 2, Sv(5, 2)), 1, 3));
+
+			Assert.Equal(new[] { "> 2024 02 08 00 00  1.0000000  0  1", "> 2024 02 08 00 00  2.0000000  0  1" },
+				Array.FindAll(Start.body("x.24o"), l => l.StartsWith(">")));
+		}
+
 		/// <summary>One satellite of epoch k: PRN, pseudorange (m) and L1 phase (cycles).</summary>
 		static double[] Sv(int prn, int k)
 		{
@@ -125,14 +157,14 @@ namespace Brimeto.Tests
 		/// 0x57 raw data of one sub-type: the body is cut into the given number of pages, each with
 		/// the sub-type, page number and total in one byte, reply number and message flags.
 		/// </summary>
-		static byte[] Raw(byte subType, byte flags, Be body, int pages = 1)
+		static byte[] Raw(byte subType, byte flags, Be body, int pages = 1, byte reply = 1)
 		{
 			byte[] all = body.ToArray();
 			List<byte> stream = new List<byte>();
 			int size = (all.Length + pages - 1) / pages;
 			for (int page = 1; page <= pages; page++)
 			{
-				List<byte> data = new List<byte> { subType, (byte)(page << 4 | pages), 1, flags };
+				List<byte> data = new List<byte> { subType, (byte)(page << 4 | pages), reply, flags };
 				for (int i = (page - 1) * size; i < Math.Min(all.Length, page * size); i++)
 					data.Add(all[i]);
 				stream.AddRange(Packet(0x57, data.ToArray()));

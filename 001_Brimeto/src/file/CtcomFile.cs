@@ -134,6 +134,8 @@ namespace brimeto.file
 
 								default: {inRecord = new CdatUnknown(); break;}
 							}
+							// The scan reads a type 28 sub-type from byte 4 of m_buffer, as in a DAT block.
+							m_buffer[c_nPacketHeaderBytes] = inRecord.header.len2;
 							break;
 						}
 						case tcomType.RET_RAWDATA:
@@ -181,6 +183,7 @@ namespace brimeto.file
 										int adjTOW = Convert.ToInt32(((CdatType27)inRecord).epochHeader.tmeasRCVR / 1000);
 										int adjWeek = ((CdatType27)inRecord).epochHeader.week;
 										fileStatus.updateMeasTime(adjTOW, adjWeek);
+										fileStatus.updateTime(adjTOW, adjWeek);
 										break;
 									}
 								case 7: {	// Measurement Header

@@ -47,9 +47,10 @@ namespace brimeto.file
             m_pageTotal = Convert.ToByte(base.data[i++] & 0xf);
             Byte tempReplyNumber = base.data[i++];
             m_flags = base.data[i++];
-            // A new set starts when no set is pending. Its reply number is recorded, and the write
-            // offset and page counter are reset.
-            if (!m_partialSet)
+            // A new set starts when no set is pending or with a first page, which drops a pending
+            // set that lost its last pages. Its reply number is recorded, and the write offset and
+            // page counter are reset.
+            if (!m_partialSet || tempPageCount == 1)
             {
                 m_replyNumber = tempReplyNumber;
                 m_nextPageOffset = 0;
