@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using brimeto.file;
 using Xunit;
 
 namespace Brimeto.Tests
@@ -59,6 +61,59 @@ namespace Brimeto.Tests
 			Assert.Equal("     4    C1    C2    L1    L2", Start.header(obs, "# / TYPES OF OBSERV"));
 			Assert.Equal(" 26  3 10  2  0  0.0000000  0  2G05G12", obs.First(line => line.StartsWith(" 26")).TrimEnd());
 			Assert.DoesNotContain(obs, line => line.Contains("R03") || line.Contains("R14"));
+		}
+
+		[Fact]
+		public void SatelliteWhoseSignalsGiveNoObservationTypeIsLeftOut()
+		{
+			// BeiDou C07 with a B1 block (block type 8) only, which gives no observation type.
+			List<CdatRecord> records = SampleRecords.records();
+			foreach (CdatType27 epoch in records.OfType<CdatType27>())
+			{
+				CdatType27.measT b1 = new CdatType27.measT();
+				b1.header.blockLength = 10; b1.header.svType = (byte)svTypeT.COMPASS_ICDPRNs; b1.header.svID = 7; b1.header.nBlocks = 1;
+				b1.data = new[] { new CdatType27.measBlockT() };
+				b1.data[0].blockLength = 27; b1.data[0].blockType = 8; b1.data[0].range = 24000000.0; b1.data[0].flags = 0x27;
+				epoch.meas = epoch.meas.Concat(new[] { b1 }).ToArray();
+				epoch.epochHeader.nSVs = (byte)epoch.meas.Length;
+			}
+			DatWriter.write("b1.dat", records);
+			Assert.Equal(0, m_start.main("b1.dat"));
+
+			string[] obs = File.ReadAllLines("b1.26o");
+			Assert.Equal("     4", Start.header(obs, "# OF SATELLITES"));
+			Assert.Equal(3, obs.Count(line => line.EndsWith("  0  4")));
+			Assert.DoesNotContain(obs, line => line.Contains("C07"));
+		}
+
+		[Fact]
+		public void StripGpsOnRecord17LeavesTheSbasSatellites()
+		{
+			List<CdatRecord> records = SampleRecords.records().Where(record => !(record is CdatType27)).ToList();
+			for (int k = 0; k < 2; k++)
+			{
+				CdatType17 epoch = new CdatType17();
+				epoch.gpsWeek = SampleRecords.Week;
+				epoch.tmeasRCVR = (SampleRecords.FirstSecond + k) * 1000.0;
+				epoch.nMeasurementSets = 2;
+				epoch.svMeasResize(2);
+				for (int i = 0; i < 2; i++)
+				{
+					epoch.svMeas[i].prn = (byte)(i == 0 ? 5 : 120);
+					epoch.svMeas[i].flags1 = 64 | 16;	// C/A code and L1 phase
+					epoch.svMeas[i].snCountsL1 = 45;
+					epoch.svMeas[i].pseudorange = 21000000.5 + i;
+					epoch.svMeas[i].phaseL1 = 1000000.25;
+				}
+				records.Add(epoch);
+			}
+			DatWriter.write("r17.dat", records);
+			File.WriteAllLines("job.txt", new[] { "strStripGPS = YES" });
+			Assert.Equal(0, m_start.main("r17.dat", "@job.txt"));
+
+			string[] obs = Start.body("r17.26o");
+			Assert.Equal(new[] { "> 2026 03 10 02 00  0.0000000  0  1", "S20  21000001.500 8  -1000000.250 8",
+				"> 2026 03 10 02 00  1.0000000  0  1", "S20  21000001.500 8  -1000000.250 8" }, obs);
 		}
 
 		[Fact]

@@ -16,6 +16,8 @@ namespace Brimeto.Tests
 	{
 		/// <summary>Pressure 1.0132 bar, dry temperature 21.50 C, humidity 45.6 %, at 02:00:05.</summary>
 		const string MetSentence = "180005.0|1|$PASHS,XDR,P,1.0132,B,PRESS,C,21.50,C,TEMP,H,45.6,P,HUM";
+		/// <summary>Dry temperature 22.50 C, humidity 51.2 %, pressure 1009.8, at 02:00:06.5.</summary>
+		const string WixdrSentence = "180006.5|1|$WIXDR,C,22.50,C,DryAir,G,0.0,P,DewPt,H,51.2,P,ID,G,0.0,C,SensHeat,A,0.0,b,ID,P,1009.8,P";
 		/// <summary>North tilt 0.12 and east tilt -0.05 degrees, sensor temperature 2150, at 02:00:06.</summary>
 		const string TiltSentence = "180006.0|1|$PASHS,XDR,A,0.12,D,TILTN,A,-0.05,D,TILTE,C,2150,C,TEMP";
 
@@ -74,14 +76,15 @@ namespace Brimeto.Tests
 		[Fact]
 		public void IfPresentWritesMetEpochsFromRecords16And20AndAuxEpochsFromTilt()
 		{
-			DatWriter.write("site.dat", with(sensor(MetSentence), sensor(TiltSentence), weather()));
+			DatWriter.write("site.dat", with(sensor(MetSentence), sensor(TiltSentence), sensor(WixdrSentence), weather()));
 			Assert.Equal(0, m_start.main("site.dat"));
 
 			Assert.Equal(new[] { "site.26a", "site.26g", "site.26m", "site.26n", "site.26o" }, outputs());
 			string[] met = File.ReadAllLines("site.26m");
 			Assert.Equal("     3.04           MET DATA", Start.header(met, "RINEX VERSION / TYPE"));
 			Assert.Equal("     3    PR    TD    HR", Start.header(met, "# / TYPES OF OBSERV"));
-			Assert.Equal(new[] { " 26 03 10 02 00 05 1013.2   21.5   45.6", " 26 03 10 02 00 07 1013.2   21.5   45.6" }, Start.body("site.26m"));
+			Assert.Equal(new[] { " 26 03 10 02 00 05 1013.2   21.5   45.6", " 26 03 10 02 00 06 1009.8   22.5   51.2",
+				" 26 03 10 02 00 07 1013.2   21.5   45.6" }, Start.body("site.26m"));
 			string[] aux = File.ReadAllLines("site.26a");
 			Assert.Equal("     3    TE    TN    TT", Start.header(aux, "# / TYPES OF OBSERV"));
 			// East -0.05 and north 0.12 degrees in tenths of a milliradian (x 174.53), then 2150 / 100.
@@ -134,6 +137,18 @@ namespace Brimeto.Tests
 
 			Assert.Equal(new[] { "SMPL00CHE_R_20260690200_01H_05S_MO.rnx", "SMPL00CHE_R_20260690200_01H_GN.rnx", "SMPL00CHE_R_20260690200_01H_RN.rnx" },
 				outputs());
+		}
+
+		[Fact]
+		public void LongFileNamesWithoutStationRecordGiveAnUnknownDataRate()
+		{
+			DatWriter.write("site.dat", SampleRecords.records());
+			File.WriteAllLines("job.txt", new[] { "strOutFileExt = Long File Name" });
+			Assert.Equal(0, m_start.main("site.dat", "@job.txt"));
+
+			string obs = outputs().Single(name => name.EndsWith("MO.rnx"));
+			Assert.EndsWith("_00U_MO.rnx", obs);
+			Assert.Equal(3, Start.body(obs).Count(line => line.StartsWith(">")));
 		}
 	}
 }

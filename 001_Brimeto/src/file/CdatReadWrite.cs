@@ -49,20 +49,19 @@ namespace brimeto.file {
             string[] messageParameters = message.Split('|');
             if (messageParameters.Length >= 3) {
                 m_timeOfWeek = Convert.ToDouble(messageParameters[0], m_provider);
-                // A split count of 13 leaves everything after the twelfth comma unsplit in the
-                // last element.
-                string[] sentenceParams = messageParameters[2].Split(new char[] { ',' }, 13);
+                string[] sentenceParams = messageParameters[2].Split(',');
                 if (sentenceParams[0].ToUpper() == "$WIXDR") {
                     try {
                         if (sentenceParams[3].ToUpper() == "C") {    // $WIXDR,C,x.x,C,DryAir,G,x.x,P,DewPt,H,x.x,P,ID,G,x.x,C,SensHeat,A,x.x,b,ID,P,x.x,P
-                            // Scaled integers follow the convention shown in the line above:
+                            // In the layout shown in the line above, the temperature is field 2,
+                            // the humidity field 10 and the pressure field 22. Scaled integers:
                             // temperature in hundredths of a degree (21.35 becomes 2135), humidity
                             // in tenths (45.6 becomes 456) and pressure in tenths (1013.2 becomes
                             // 10132). Convert.ToInt16 rounds and throws OverflowException beyond
                             // 32767, so pressure above 3276.7 cannot be stored.
                             m_tempDryBulb = Convert.ToInt16(Convert.ToDouble(sentenceParams[2], m_provider) * 100);
-                            m_humidity = Convert.ToInt16(Convert.ToDouble(sentenceParams[11], m_provider) * 10);
-                            m_pressure = Convert.ToInt16(Convert.ToDouble(sentenceParams[14], m_provider) * 10);
+                            m_humidity = Convert.ToInt16(Convert.ToDouble(sentenceParams[10], m_provider) * 10);
+                            m_pressure = Convert.ToInt16(Convert.ToDouble(sentenceParams[22], m_provider) * 10);
                         }
                         m_haveMet = true;
                     } catch (Exception ex) {

@@ -212,6 +212,12 @@ namespace brimeto.rinex
                 {
                     ch2 = 'G';
                 }
+                // Stripped GPS satellites are left out, as in the record 27 path.
+                if (base.m_stripGPS && (ch2 == 'G'))
+                {
+                    base.m_numSat--;
+                    continue;
+                }
                 CsatObsAtEpoch epoch = new CsatObsAtEpoch(this.m_obsOrder[ch2]);
                 epoch.satCode = ch2;
                 epoch.satNum = meast.prn;
@@ -428,6 +434,9 @@ namespace brimeto.rinex
                                 ch = 'I';
                                 break;
                         }
+                        // A system whose signals give no observation type has no list, so it is left out.
+                        if (!this.m_obsOrder.ContainsKey(ch))
+                            continue;
                         CsatObsAtEpoch epoch = new CsatObsAtEpoch(this.m_obsOrder[ch]);
                         epoch.satNum = dat.meas[k].header.svID;
                         epoch.satCode = ch;

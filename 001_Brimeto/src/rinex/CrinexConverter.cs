@@ -873,13 +873,19 @@ namespace brimeto.rinex
 		/// <returns>returns data rate string for long file name generation</returns>
 		string getDataFreqStr(CfileStatus fileStatus)
 		{
-			// measureInterval is in milliseconds. second is only used for the day unit.
+			// measureInterval is in milliseconds. Without record 33/30 it is taken from record
+			// 16/199 (measInterval, seconds); with neither, the rate is unknown.
+			if (fileStatus.measureInterval == 0)
+				fileStatus.measureInterval = (uint)Math.Round(fileStatus.measInterval * 1000);
+			if (fileStatus.measureInterval == 0)
+				return "00U_";
+			// second is only used for the day unit.
 			uint second = (uint)fileStatus.measureInterval / 1000;
 			UInt16 tempInterval = 0;
 			char dataFreqUnit = new char();
 			string dataFreqStr = "";
 
-			// measureInterval must be above zero, since it is used as a divisor. 5 ms gives "02C",
+			// measureInterval is above zero here, since it is used as a divisor. 5 ms gives "02C",
 			// 200 ms "05Z", 30000 ms "30S", 900000 ms "15M", and 365 days or more "XXU". A
 			// trailing "_" is always appended.
 			if (fileStatus.measureInterval <= 10)

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Linq;
 using brimeto.file;
 using brimeto.datetime;
 namespace brimeto.rinex 
@@ -790,6 +791,11 @@ public class CrinexObsFile : CrinexFile
             }
             m_satObsTypeList.Add(svStatus.Key, prn);
         }
+        // Satellites of a system whose signals give no observation type are left out, as those of
+        // a system without data are.
+        foreach (string sv in m_satObsTypeList.Where(kvp => !m_obsTypeDict.ContainsKey(kvp.Value.satCode)).Select(kvp => kvp.Key).ToList())
+            m_satObsTypeList.Remove(sv);
+        m_numberOfSat = Convert.ToUInt16(m_satObsTypeList.Count);
         foreach (KeyValuePair<char, List<string>> kvp in m_obsTypeDict)
         {
             kvp.Value.Sort();
