@@ -10,8 +10,8 @@ namespace Brimeto.Tests
 	/// <summary>
 	/// The navigation outputs of the program from its start: the sample records (GPS, GLONASS) with
 	/// Galileo E11, QZSS J01, BeiDou C07, IRNSS I02 and SBAS S120 ephemerides, their ionosphere and
-	/// UTC records, one SBAS broadcast message, and those satellites added to the sample epochs
-	/// (the scan makes a system's file header only for systems it saw observed).
+	/// UTC records and one SBAS broadcast message; only GPS and GLONASS are observed, so the other
+	/// systems' files get their headers with their first records.
 	/// </summary>
 	public class NavOutputTests : IDisposable
 	{
@@ -31,11 +31,6 @@ namespace Brimeto.Tests
 			int firstEpoch = list.FindIndex(record => record is CdatType27);
 			list.InsertRange(firstEpoch, new CdatRecord[] { galileo(), qzss(), beidou(), irnss(), sbas() }.Concat(extra).Concat(ionosphere()));
 			list.Add(broadcast());
-			foreach (CdatType27 epoch in list.OfType<CdatType27>())
-			{
-				epoch.meas = epoch.meas.Concat(new[] { satellite(3, 11), satellite(4, 193), satellite(7, 7), satellite(9, 2), satellite(1, 120) }).ToArray();
-				epoch.epochHeader.nSVs = (byte)epoch.meas.Length;
-			}
 			DatWriter.write("site.dat", list);
 			File.WriteAllLines("job.txt", new[] { "strOutFileVersion = " + version, "strMixedNavData = " + (mixed ? "YES" : "NO") });
 			Assert.Equal(0, m_start.main("site.dat", "@job.txt"));
@@ -241,17 +236,6 @@ namespace Brimeto.Tests
 			irn.haveUTC = 1; irn.a0 = 7.4e-9; irn.a1 = 3.1e-14; irn.Tsub0T = 179910; irn.deltaT_subLS = 18; irn.deltaT_subLSF = 18;
 			irn.wn_subT = Week; irn.tx_wn = Week; irn.tx_tow = Toc - 90;
 			return new CdatRecord[] { gps, gal, qzs, bds, irn };
-		}
-
-		/// <summary>One satellite of a record-27 epoch with a valid first-band code and phase.</summary>
-		static CdatType27.measT satellite(byte svType, byte svID)
-		{
-			CdatType27.measT meas = new CdatType27.measT();
-			meas.header.blockLength = 10; meas.header.svType = svType; meas.header.svID = svID; meas.header.nBlocks = 1;
-			CdatType27.measBlockT block = new CdatType27.measBlockT();
-			block.blockLength = 27; block.range = 24000000.0 + svID; block.phase = -126000000.0; block.snr = 400; block.flags = 0x27;
-			meas.data = new[] { block };
-			return meas;
 		}
 	}
 }

@@ -241,6 +241,9 @@ namespace brimeto.rinex
         {
             // Record layout comes from the epoch's ToString. This method does not touch
             // numberPRNBlocks.
+            // A system seen only in its ephemerides gets its header with the first record.
+            if (m_outputStream.BaseStream.Length == 0)
+                writeHeaderImage();
             m_outputStream.Write(eph.ToString());
         }
 

@@ -146,6 +146,9 @@ namespace brimeto.rinex {
             //Convert from local parameters to RINEX values
             //writeEphemRecord writes the data record from the contents of the
             //navEpoch object.
+            // A system seen only in its ephemerides gets its header with the first record.
+            if (m_outputStream.BaseStream.Length == 0)
+                writeHeaderImage();
             m_outputStream.Write(navEpoch.ToString());
         }
         /// <summary>
@@ -718,6 +721,9 @@ namespace brimeto.rinex {
         /// </summary>
         /// <param name="eph">CqzssEphemerisEpoch - QZSS Ephemeris data</param>
         public void writePRNBlock(CqzssEphemerisEpoch eph) {
+            // A system seen only in its ephemerides gets its header with the first record.
+            if (m_outputStream.BaseStream.Length == 0)
+                writeHeaderImage();
             m_outputStream.Write(eph.ToString());
         }
         /// <summary>

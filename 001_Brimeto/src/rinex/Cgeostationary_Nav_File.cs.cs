@@ -178,6 +178,9 @@ namespace brimeto.rinex
       /// </summary>
       public void writeEphemEpoch(CgeoEphemerisEpoch navEpoch)
       {
+         // A system seen only in its ephemerides gets its header with the first record.
+         if (m_outputStream.BaseStream.Length == 0)
+             writeHeaderImage();
          m_outputStream.Write(navEpoch.ToString());
       }
 

@@ -160,6 +160,9 @@ namespace brimeto.rinex
         }	/* end of method */
         public void writeEphemEpoch(CgloEphemerisEpoch navEpoch)
         {
+            // A system seen only in its ephemerides gets its header with the first record.
+            if (m_outputStream.BaseStream.Length == 0)
+                writeHeaderImage();
             m_outputStream.Write(navEpoch.ToString());
         }	/* end of method */
         public void writeStoList(System.Collections.Generic.List<CgloStoMSG> stoMsgList)

@@ -253,6 +253,9 @@ namespace brimeto.rinex
         {
             // Relies entirely on the epoch's ToString for the record layout. This method does not
             // increment numberPRNBlocks.
+            // A system seen only in its ephemerides gets its header with the first record.
+            if (m_outputStream.BaseStream.Length == 0)
+                writeHeaderImage();
             m_outputStream.Write(eph.ToString());
         }
 

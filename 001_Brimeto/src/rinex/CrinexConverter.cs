@@ -341,21 +341,21 @@ namespace brimeto.rinex
 			m_obsFile.rinexProgram = program;
 			m_geoFile.rinexProgram = program;
 			m_geoBroadcastFile.rinexProgram = program;
-			// Loading the status info and writing the header use the same conditions for each
-			// file.
-			if (fileStatus.haveGPS) m_navFile.loadStatusInfo(fileStatus, file);
-			if (fileStatus.haveGLONASS) m_gloFile.loadStatusInfo(fileStatus, file);
-			if (fileStatus.haveGalileo) m_galNavFile.loadStatusInfo(fileStatus, file);
-			if ((fileStatus.haveQZSS) && (m_qzssNavFile != null))
+			// Every navigation file is loaded: a system observed gets its header below, one seen
+			// only in its ephemerides with its first record.
+			m_navFile.loadStatusInfo(fileStatus, file);
+			m_gloFile.loadStatusInfo(fileStatus, file);
+			m_galNavFile.loadStatusInfo(fileStatus, file);
+			if (m_qzssNavFile != null)
 				m_qzssNavFile.loadStatusInfo(fileStatus, file);
-			if ((fileStatus.haveIRNSS) && (m_irnssNavFile != null))
+			if (m_irnssNavFile != null)
 				m_irnssNavFile.loadStatusInfo(fileStatus, file);
-			if ((fileStatus.haveCOMPASS) && (m_compassNavFile != null))
+			if (m_compassNavFile != null)
 				m_compassNavFile.loadStatusInfo(fileStatus, file);
 			if (m_metFileGeneration) m_metFile.loadStatusInfo(fileStatus, file);
 			if (m_auxFileGeneration) m_auxFile.loadStatusInfo(fileStatus, file);
 			if (m_obsFile != null) m_obsFile.loadStatusInfo(fileStatus, file);
-			if (fileStatus.haveGeo)	m_geoFile.loadStatusInfo(fileStatus, file);
+			m_geoFile.loadStatusInfo(fileStatus, file);
 			if (fileStatus.haveGeoRawData) m_geoBroadcastFile.loadStatusInfo(fileStatus, file);
 
 			// write out the RINEX header.

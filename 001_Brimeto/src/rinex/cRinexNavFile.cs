@@ -361,6 +361,9 @@ namespace brimeto.rinex
         /// </summary>
         public void writePRNBlock(CgpsEphemeris eph)
         {
+            // A system seen only in its ephemerides gets its header with the first record.
+            if (m_outputStream.BaseStream.Length == 0)
+                writeHeaderImage();
             m_outputStream.Write(eph.ToString());
         }	/* end of method */
         public void writeEOPmsg(CeopMSG eopMsg)
