@@ -103,6 +103,26 @@ namespace Brimeto.Tests
 		}
 
 		[Fact]
+		public void HeaderTakesTheStaticSiteNumberAndItsSlantHeightReduced()
+		{
+			// static SAMPLE HILL with a slant height, then roving
+			List<CdatRecord> records = head(true);
+			CdatType16_3 hill = records.OfType<CdatType16_3>().Single();
+			hill.antennaHeight = "1.5024"; hill.heightCode = 'S';
+			records.Insert(2, new CdatType16_1());
+			records.AddRange(epochs(0));
+			records.Add(new CdatType16_2());
+			records.AddRange(epochs(15));
+			DatWriter.write("site.dat", records);
+			Assert.Equal(0, m_start.main("site.dat"));
+
+			string[] obs = File.ReadAllLines("site.26o");
+			Assert.Equal("SMPL-0001", Start.header(obs, "MARKER NUMBER"));
+			// slant 1.5024 to the ground plane edge of antenna EA: 1.4726 at the reference point
+			Assert.Equal("        1.4726        0.0000        0.0000", Start.header(obs, "ANTENNA: DELTA H/E/N"));
+		}
+
+		[Fact]
 		public void AntennaInitiallyMovingStartsWithMovingEventUntilTheStaticOccupation()
 		{
 			// one static occupation (SITE B) that starts after the 10 s epoch

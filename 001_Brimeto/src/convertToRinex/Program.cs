@@ -115,13 +115,16 @@ namespace brimeto.convertToRinex
 			info.outFilePath = fileInfo.DirectoryName;
 			info.outFilePrefix = Path.GetFileNameWithoutExtension(fileInfo.Name);
 			info.markerName = status.stnName;
-			info.markerNumber = status.currentOccupation.markerNumber;
+			// After several occupations the scan keeps the static site's number in stnID.
+			info.markerNumber = status.occupationList.Count > 0 ? status.stnID : status.currentOccupation.markerNumber;
 			info.markerApproxX = status.stnX;
 			info.markerApproxY = status.stnY;
 			info.markerApproxZ = status.stnZ;
-			info.antOffset = status.antHeight;
 			info.antSerialNumber = status.antSerialnumber;
 			info.antennaType = CrinexFile.getAntenna(status.antType).Name;
+			// Reduced by its height code, as convert does for the occupations of a known antenna.
+			info.antOffset = info.antennaType == CrinexFile.getAntenna(0).Name ? status.antHeight :
+				CrinexConverter.arpHeight(CrinexFile.getAntennaID(info.antennaType), status.antHeight, status.heightCode);
 			info.rcvrType = CrinexFile.getReceiver(status.rcvrType).Name;
 			info.rcvrSerialNumber = status.rcvrSerialnumber;
 			info.rcvrVersion = status.rcvrVersion;
