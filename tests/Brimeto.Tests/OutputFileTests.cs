@@ -14,8 +14,8 @@ namespace Brimeto.Tests
 	/// </summary>
 	public class OutputFileTests : IDisposable
 	{
-		/// <summary>Pressure 1.0132 bar, dry temperature 21.50 C, humidity 45.6 %, at 02:00:05.</summary>
-		const string MetSentence = "180005.0|1|$PASHS,XDR,P,1.0132,B,PRESS,C,21.50,C,TEMP,H,45.6,P,HUM";
+		/// <summary>Pressure 1.0132 bar, dry temperature 21.50 C, humidity 45.6 %, at 02:00:04 (a whole second).</summary>
+		const string MetSentence = "180004.0|1|$PASHS,XDR,P,1.0132,B,PRESS,C,21.50,C,TEMP,H,45.6,P,HUM";
 		/// <summary>Dry temperature 22.50 C, humidity 51.2 %, pressure 1009.8, at 02:00:06.5.</summary>
 		const string WixdrSentence = "180006.5|1|$WIXDR,C,22.50,C,DryAir,G,0.0,P,DewPt,H,51.2,P,ID,G,0.0,C,SensHeat,A,0.0,b,ID,P,1009.8,P";
 		/// <summary>North tilt 0.12 and east tilt -0.05 degrees, sensor temperature 2150, at 02:00:06.</summary>
@@ -83,7 +83,7 @@ namespace Brimeto.Tests
 			string[] met = File.ReadAllLines("site.26m");
 			Assert.Equal("     3.04           MET DATA", Start.header(met, "RINEX VERSION / TYPE"));
 			Assert.Equal("     3    PR    TD    HR", Start.header(met, "# / TYPES OF OBSERV"));
-			Assert.Equal(new[] { " 26 03 10 02 00 05 1013.2   21.5   45.6", " 26 03 10 02 00 06 1009.8   22.5   51.2",
+			Assert.Equal(new[] { " 26 03 10 02 00 04 1013.2   21.5   45.6", " 26 03 10 02 00 06 1009.8   22.5   51.2",
 				" 26 03 10 02 00 07 1013.2   21.5   45.6" }, Start.body("site.26m"));
 			string[] aux = File.ReadAllLines("site.26a");
 			Assert.Equal("     3    TE    TN    TT", Start.header(aux, "# / TYPES OF OBSERV"));

@@ -395,7 +395,9 @@ namespace brimeto.datetime
 			ymdhms.year = baseYear + yearIntoCycle;
 			ymdhms.hour = Convert.ToInt32(m_fractionOfDay * 24.0);
             ymdhms.min = Convert.ToInt32(m_fractionOfDay * 24.0 * secondsInMin - ymdhms.hour * secondsInMin);
-			ymdhms.sec = m_fractionOfDay * 24.0 * secondsInHour - ymdhms.hour * secondsInHour - ymdhms.min * secondsInMin;
+			// Rounded to the nanosecond, so that a whole second does not come out a hair below it
+			// (24.99999999999), which the writers' integer seconds would cut to 24.
+			ymdhms.sec = Math.Round(m_fractionOfDay * 24.0 * secondsInHour - ymdhms.hour * secondsInHour - ymdhms.min * secondsInMin, 9);
 
 			// get month and day
 			int iMonth = Convert.ToInt32(((double)dayOfYear * 12) / 365);
