@@ -47,7 +47,8 @@ namespace Brimeto.Tests
 			Assert.Equal("GAL    5.0250e+01  2.3440e-01  3.2000e-03", Start.header(gal, "IONOSPHERIC CORR"));
 			Assert.Equal("GAUT -1.8000000000e-09-3.500000000e-15 172800 2409", Start.header(gal, "TIME SYSTEM CORR"));
 			Assert.Equal(new[] {
-				"E11 2026 03 10 02 00 00 2.500000000000e-04-3.200000000000e-12 0.000000000000e+00",
+				// af2 9.9999999999999e-19 rounds up to the next exponent.
+				"E11 2026 03 10 02 00 00 2.500000000000e-04-3.200000000000e-12 1.000000000000e-18",
 				"     7.700000000000e+01 1.250000000000e+01 0.000000000000e+00 7.853981633974e-01" }, Start.body("site.26l").Take(2));
 
 			string[] qzs = File.ReadAllLines("site.26q");
@@ -166,7 +167,7 @@ namespace Brimeto.Tests
 		{
 			CdatType28_4 eph = new CdatType28_4();
 			eph.subType = 4; eph.satelliteID = 11; eph.week = Week; eph.tow = (int)Toc - 30; eph.toe = (int)Toc; eph.toc = Toc;
-			eph.iodnav = 77; eph.af0 = 2.5e-4; eph.af1 = -3.2e-12; eph.crs = 12.5; eph.msub0 = 0.25; eph.eccent = 2e-4; eph.sqrta = 5440.6;
+			eph.iodnav = 77; eph.af0 = 2.5e-4; eph.af1 = -3.2e-12; eph.af2 = 9.9999999999999e-19; eph.crs = 12.5; eph.msub0 = 0.25; eph.eccent = 2e-4; eph.sqrta = 5440.6;
 			return eph;
 		}
 

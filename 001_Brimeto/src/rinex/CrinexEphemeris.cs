@@ -44,6 +44,13 @@ namespace brimeto.rinex
                     exponentialNum++;
                     exponentialStr = value / Math.Pow(10.0, exponentialNum);
                 }
+                // A mantissa that rounds up to 10 moves to the next exponent: 9.9999999999999e-10
+                // gives 1.000000000000e-09.
+                if (Math.Abs(Math.Round(exponentialStr, decimalPlaces, MidpointRounding.AwayFromZero)) >= 10.0)
+                {
+                    exponentialNum++;
+                    exponentialStr /= 10.0;
+                }
                 if (exponentialNum < 0)
                 {
                     exponentialNum = -exponentialNum;

@@ -60,6 +60,14 @@ namespace brimeto.rinex
                     mantissa = value / (Math.Pow(10.0, (double)exponent));
                 }
 
+                // A mantissa that rounds up to 10 moves to the next exponent: 9.9999999999999e-10
+                // gives 1.000000000000e-09.
+                if (Math.Abs(Math.Round(mantissa, decimalPlaces, MidpointRounding.AwayFromZero)) >= 10)
+                {
+                    exponent++;
+                    mantissa /= 10.0;
+                }
+
                 if (exponent < 0)
                 {
                     exponent = -exponent;
