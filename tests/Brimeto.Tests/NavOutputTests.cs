@@ -40,7 +40,8 @@ namespace Brimeto.Tests
 		[Fact]
 		public void Rinex304GivesGalileoQzssBeidouAndIrnssFilesWithHeadersAndEphemerides()
 		{
-			convert("3.04", false);
+			// The CNAV records have no RINEX 3 layout and are left out.
+			convert("3.04", false, cnav());
 
 			string[] gal = File.ReadAllLines("site.26l");
 			Assert.Equal("     3.04           N: GNSS NAV DATA    E: GALILEO", Start.header(gal, "RINEX VERSION / TYPE"));
@@ -59,6 +60,7 @@ namespace Brimeto.Tests
 			Assert.Equal("     3.300000000000e+01 7.500000000000e+00 0.000000000000e+00-1.570796326795e+00", qzsBody[1]);
 			// Transmission time, then the fit interval flag: clear in the record, so 0.
 			Assert.Equal("     1.799700000000e+05 0.000000000000e+00 0.000000000000e+00 0.000000000000e+00", qzsBody[7]);
+			Assert.Equal(8, qzsBody.Length);
 
 			string[] bds = File.ReadAllLines("site.26c");
 			Assert.Equal("     3.04           N: GNSS NAV DATA    C: BDS", Start.header(bds, "RINEX VERSION / TYPE"));
@@ -131,15 +133,7 @@ namespace Brimeto.Tests
 		[Fact]
 		public void Rinex401MixedNavDataGivesOneFileWithEverySystemAndNoPieces()
 		{
-			CdatType28_15 bdsCnav = new CdatType28_15();
-			bdsCnav.subType = 15; bdsCnav.satelliteID = 19; bdsCnav.source = 3; bdsCnav.orbitType = 2; bdsCnav.week = Week;
-			bdsCnav.tow = Toc - 30; bdsCnav.toe = Toc; bdsCnav.toc = Toc; bdsCnav.top = Toc - 60; bdsCnav.iode = 5; bdsCnav.iodc = 6;
-			bdsCnav.a0 = 6.5e-4; bdsCnav.delta_A = 1800.0;
-			CdatType28_17 qzsCnav = new CdatType28_17();
-			qzsCnav.subType = 17; qzsCnav.satelliteID = 194; qzsCnav.source = 2; qzsCnav.week = Week;
-			qzsCnav.tow_msg10 = Toc - 30; qzsCnav.tow_msg11 = Toc - 24; qzsCnav.toe = Toc; qzsCnav.toc = Toc; qzsCnav.top = Toc - 60;
-			qzsCnav.a_f0 = 7.5e-4; qzsCnav.a0 = 42165000.0;
-			string[] files = convert("4.01", true, bdsCnav, qzsCnav);
+			string[] files = convert("4.01", true, cnav());
 
 			Assert.Empty(files.Intersect(Pieces));
 			string[] mix = File.ReadAllLines("site.26mix");
@@ -161,6 +155,20 @@ namespace Brimeto.Tests
 			Assert.Contains("J02 2026 03 10 02 00 00 7.500000000000e-04 0.000000000000e+00 0.000000000000e+00", body);
 			Assert.Contains("     0.000000000000e+00 0.000000000000e+00 0.000000000000e+00 6.493458246574e+03", body);
 			Assert.Contains("S20 2026 03 10 02 00 00 6.500000000000e-08 0.000000000000e+00 1.800000000000e+05", body);
+		}
+
+		/// <summary>BeiDou C19 (28/15) and QZSS J02 (28/17) CNAV ephemerides.</summary>
+		static CdatRecord[] cnav()
+		{
+			CdatType28_15 bdsCnav = new CdatType28_15();
+			bdsCnav.subType = 15; bdsCnav.satelliteID = 19; bdsCnav.source = 3; bdsCnav.orbitType = 2; bdsCnav.week = Week;
+			bdsCnav.tow = Toc - 30; bdsCnav.toe = Toc; bdsCnav.toc = Toc; bdsCnav.top = Toc - 60; bdsCnav.iode = 5; bdsCnav.iodc = 6;
+			bdsCnav.a0 = 6.5e-4; bdsCnav.delta_A = 1800.0;
+			CdatType28_17 qzsCnav = new CdatType28_17();
+			qzsCnav.subType = 17; qzsCnav.satelliteID = 194; qzsCnav.source = 2; qzsCnav.week = Week;
+			qzsCnav.tow_msg10 = Toc - 30; qzsCnav.tow_msg11 = Toc - 24; qzsCnav.toe = Toc; qzsCnav.toc = Toc; qzsCnav.top = Toc - 60;
+			qzsCnav.a_f0 = 7.5e-4; qzsCnav.a0 = 42165000.0;
+			return new CdatRecord[] { bdsCnav, qzsCnav };
 		}
 
 		static CdatType28_4 galileo()

@@ -164,7 +164,8 @@ namespace brimeto.rinex
 					return true;
 				}
 
-                if (datRecord.GetType().Equals(typeof(CdatType28_17)))
+                // CNAV records have a layout only in format 4 and later, as for GPS and BeiDou.
+                if (datRecord.GetType().Equals(typeof(CdatType28_17)) && m_formatVersion >= 4.0)
                 {
                     CdatType28_17 cqzssNavBits = (CdatType28_17)datRecord;
 
