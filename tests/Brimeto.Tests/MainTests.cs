@@ -64,6 +64,38 @@ namespace Brimeto.Tests
 		}
 
 		[Fact]
+		public void Rinex211FillsTheGalileoE5bColumnsItLists()
+		{
+			// Galileo E11 with E1 and E5b (block type 3) code and phase
+			List<CdatRecord> records = SampleRecords.records();
+			foreach (CdatType27 epoch in records.OfType<CdatType27>())
+			{
+				CdatType27.measT e11 = new CdatType27.measT();
+				e11.header.blockLength = 10; e11.header.svType = (byte)svTypeT.Galileo; e11.header.svID = 11; e11.header.nBlocks = 2;
+				e11.data = new[] { new CdatType27.measBlockT(), new CdatType27.measBlockT() };
+				for (int i = 0; i < 2; i++)
+				{
+					e11.data[i].blockLength = 27; e11.data[i].blockType = (byte)(3 * i); e11.data[i].trackType = (byte)(12 * i);
+					e11.data[i].range = 24000000.0 + i; e11.data[i].phase = -126000000.0 - i; e11.data[i].snr = 400; e11.data[i].flags = 0x23;
+				}
+				epoch.meas = epoch.meas.Concat(new[] { e11 }).ToArray();
+				epoch.epochHeader.nSVs = (byte)epoch.meas.Length;
+			}
+			DatWriter.write("gal.dat", records);
+			File.WriteAllLines("job.txt", new[] { "strOutFileVersion = 2.11" });
+			Assert.Equal(0, m_start.main("gal.dat", "@job.txt"));
+
+			string[] obs = File.ReadAllLines("gal.26o");
+			Assert.Equal("     6    C1    C2    C7    L1    L2    L7", Start.header(obs, "# / TYPES OF OBSERV"));
+			Assert.Contains("   E11     3     0     3     3     0     3", obs.Select(line => line.Substring(0, 60).TrimEnd()));
+			string[] body = Start.body("gal.26o");
+			Assert.Equal(" 26  3 10  2  0  0.0000000  0  5E11G05G12R03R14", body[0].TrimEnd());
+			// C1, C2, C7, L1, L2, L7
+			Assert.Equal("  24000000.000 5                  24000001.000 8 126000000.000 5", body[1]);
+			Assert.Equal(" 126000001.000 8", body[2]);
+		}
+
+		[Fact]
 		public void SatelliteWhoseSignalsGiveNoObservationTypeIsLeftOut()
 		{
 			// BeiDou C07 with a B1 block (block type 8) only, which gives no observation type.

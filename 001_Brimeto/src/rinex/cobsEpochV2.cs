@@ -548,6 +548,9 @@ namespace brimeto.rinex {
                                 break;
 
                             case 2: // L5
+                            case 3: // Galileo E5b, E5a+b and E6, counted and listed as bands 7, 8 and 6
+                            case 4:
+                            case 5:
                                 sigType = obsSigTypeT.L5;
                                 if (havePr) {
                                     o = CobsType.obsTypeFactory(
@@ -606,7 +609,7 @@ namespace brimeto.rinex {
                                         sat.obsList[o.ToString()].sigStrength = m_sigMap[sigType].mapSNR(block.snr/10.0);
                                         sat.obsList[o.ToString()].type = o;
                                         sat.obsList[o.ToString()].observation = -block.phase;
-                                        if (m_rolloverProcessing) {
+                                        if (m_rolloverProcessing && block.blockType == 2) {
                                             sat.obsList[o.ToString()].observation -=
                                                 millisecondCyclesGpsL5 * m_clockRolloverCountPhase;
                                         }
