@@ -97,8 +97,10 @@ namespace Brimeto.Tests
 			Assert.Equal("     2.10           B SBAS DATA         GEO(SBAS)", Start.header(raw, "RINEX VERSION / TYPE"));
 			string[] rawBody = Start.body("site.26b");
 			Assert.Equal("120 26 03 10 02 00   0.0  L1   32    1   SBA", rawBody[0]);
-			// Message type 2, the preamble of this time, then the 28 bytes of the record.
+			// Message type 2, the preamble of this time, then the 28 bytes of the record and the parity.
 			Assert.StartsWith("  2    53 08 02 03 04 05 06", rawBody[1]);
+			// The CRC-24Q of the first 226 bits (9A 11 F5) in the last 24 of 250.
+			Assert.Equal("       12 13 14 15 16 17 18 19 1A 1B 26 84 7D 40", rawBody[2].TrimEnd());
 		}
 
 		[Fact]
@@ -217,6 +219,7 @@ namespace Brimeto.Tests
 			message.gpsTimeOfWeek = Toc; message.gpsWeek = Week; message.waasSVprn = 120;
 			message.rawWAASMessage = Enumerable.Range(1, 28).Select(i => (byte)i).ToArray();
 			message.rawWAASMessage[0] = 2 << 2;
+			message.rawWAASMessage[27] = 0;	// the last 6 bits, which the parity fills
 			return message;
 		}
 

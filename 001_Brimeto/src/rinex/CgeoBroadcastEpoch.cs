@@ -155,7 +155,7 @@ namespace brimeto.rinex
             }
             if ((crc & 0x01000000) != 0)
             {
-                crc ^= 0x0086668B;
+                crc ^= 0x00864CFB;	// CRC-24Q
             }
             crc &= 0x00FFFFFF;
             return crc;
