@@ -133,6 +133,15 @@ namespace Brimeto.Tests
 		}
 
 		[Fact]
+		public void Rinex401NavigationHeadersNameTheReceiverFromTheCatalog()
+		{
+			convert("4.01", false);
+
+			foreach (string piece in Pieces)
+				Assert.Equal("5310K00042          SAMPLE GNSS 3       5.12", Start.header(File.ReadAllLines(piece), "REC # / TYPE / VERS"));
+		}
+
+		[Fact]
 		public void Rinex401MixedNavDataGivesOneFileWithEverySystemAndNoPieces()
 		{
 			string[] files = convert("4.01", true, cnav());

@@ -174,7 +174,7 @@ namespace brimeto.rinex
                 this.m_bdRefTime = fileStatus.bdTot;
                 this.m_bdRefWeek = fileStatus.bdWn_t;
                 this.m_receiverNumber = fileStatus.rcvrSerialnumber;
-                this.m_receiverType = fileStatus.rcvrType.ToString();
+                this.m_receiverType = getReceiver(fileStatus.rcvrType).Name;
                 this.m_receiverFirmwareVersion = fileStatus.rcvrVersion;
                 this.m_ionoTime = fileStatus.ionoReportTime;
             }            

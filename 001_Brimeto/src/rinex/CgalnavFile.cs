@@ -78,7 +78,7 @@ namespace brimeto.rinex {
             m_t0g = fileStatus.t0g;
 
             m_receiverNumber = fileStatus.rcvrSerialnumber;
-            m_receiverType = fileStatus.rcvrType.ToString();
+            m_receiverType = getReceiver(fileStatus.rcvrType).Name;
             m_receiverFirmwareVersion = fileStatus.rcvrVersion;
 
             m_ionoTime = fileStatus.ionoReportTime;
@@ -666,7 +666,7 @@ namespace brimeto.rinex {
                 m_tot = fileStatus.qzssTot;
                 m_WN_t = fileStatus.qzssWN_t;
                 m_receiverNumber = fileStatus.rcvrSerialnumber;
-                m_receiverType = fileStatus.rcvrType.ToString();
+                m_receiverType = getReceiver(fileStatus.rcvrType).Name;
                 m_receiverFirmwareVersion = fileStatus.rcvrVersion;
                 m_ionoTime = fileStatus.ionoReportTime;
             }

@@ -109,7 +109,7 @@ namespace brimeto.rinex
          m_utcA1 = fileStatus.a1;
 
          m_receiverNumber = fileStatus.rcvrSerialnumber;
-         m_receiverType = fileStatus.rcvrType.ToString();
+         m_receiverType = getReceiver(fileStatus.rcvrType).Name;
          m_receiverFirmwareVersion = fileStatus.rcvrVersion;
 
          // Conversion info is applied after the status fields, so it decides the format version

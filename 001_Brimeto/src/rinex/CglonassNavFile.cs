@@ -92,7 +92,7 @@ namespace brimeto.rinex
             }
 
             m_receiverNumber = fileStatus.rcvrSerialnumber;
-            m_receiverType = fileStatus.rcvrType.ToString();
+            m_receiverType = getReceiver(fileStatus.rcvrType).Name;
             m_receiverFirmwareVersion = fileStatus.rcvrVersion;
 
             loadConversionInfo(conversionInfo);

@@ -180,7 +180,7 @@ namespace brimeto.rinex
                 this.m_tot = fileStatus.irnssTot;
                 this.m_WN_t = fileStatus.irnssWN_t;
                 this.m_receiverNumber = fileStatus.rcvrSerialnumber;
-                this.m_receiverType = fileStatus.rcvrType.ToString();
+                this.m_receiverType = getReceiver(fileStatus.rcvrType).Name;
                 this.m_receiverFirmwareVersion = fileStatus.rcvrVersion;
                 this.m_ionoTime = fileStatus.ionoReportTime;
             }            

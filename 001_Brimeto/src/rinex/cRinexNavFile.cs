@@ -109,7 +109,7 @@ namespace brimeto.rinex
                 m_utcRefWeek = fileStatus.weekUTC;
                 m_ionoTime = fileStatus.ionoReportTime;
                 m_receiverNumber = fileStatus.rcvrSerialnumber;
-                m_receiverType = fileStatus.rcvrType.ToString();
+                m_receiverType = getReceiver(fileStatus.rcvrType).Name;
                 m_receiverFirmwareVersion = fileStatus.rcvrVersion;
             }
 
