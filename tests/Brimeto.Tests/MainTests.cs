@@ -67,21 +67,7 @@ namespace Brimeto.Tests
 		public void Rinex211FillsTheGalileoE5bColumnsItLists()
 		{
 			// Galileo E11 with E1 and E5b (block type 3) code and phase
-			List<CdatRecord> records = SampleRecords.records();
-			foreach (CdatType27 epoch in records.OfType<CdatType27>())
-			{
-				CdatType27.measT e11 = new CdatType27.measT();
-				e11.header.blockLength = 10; e11.header.svType = (byte)svTypeT.Galileo; e11.header.svID = 11; e11.header.nBlocks = 2;
-				e11.data = new[] { new CdatType27.measBlockT(), new CdatType27.measBlockT() };
-				for (int i = 0; i < 2; i++)
-				{
-					e11.data[i].blockLength = 27; e11.data[i].blockType = (byte)(3 * i); e11.data[i].trackType = (byte)(12 * i);
-					e11.data[i].range = 24000000.0 + i; e11.data[i].phase = -126000000.0 - i; e11.data[i].snr = 400; e11.data[i].flags = 0x23;
-				}
-				epoch.meas = epoch.meas.Concat(new[] { e11 }).ToArray();
-				epoch.epochHeader.nSVs = (byte)epoch.meas.Length;
-			}
-			DatWriter.write("gal.dat", records);
+			writeWith("gal.dat", satellite(svTypeT.Galileo, 11, 0, 0, 3, 12));
 			File.WriteAllLines("job.txt", new[] { "strOutFileVersion = 2.11" });
 			Assert.Equal(0, m_start.main("gal.dat", "@job.txt"));
 
@@ -99,17 +85,7 @@ namespace Brimeto.Tests
 		public void SatelliteWhoseSignalsGiveNoObservationTypeIsLeftOut()
 		{
 			// BeiDou C07 with a B1 block (block type 8) only, which gives no observation type.
-			List<CdatRecord> records = SampleRecords.records();
-			foreach (CdatType27 epoch in records.OfType<CdatType27>())
-			{
-				CdatType27.measT b1 = new CdatType27.measT();
-				b1.header.blockLength = 10; b1.header.svType = (byte)svTypeT.COMPASS_ICDPRNs; b1.header.svID = 7; b1.header.nBlocks = 1;
-				b1.data = new[] { new CdatType27.measBlockT() };
-				b1.data[0].blockLength = 27; b1.data[0].blockType = 8; b1.data[0].range = 24000000.0; b1.data[0].flags = 0x27;
-				epoch.meas = epoch.meas.Concat(new[] { b1 }).ToArray();
-				epoch.epochHeader.nSVs = (byte)epoch.meas.Length;
-			}
-			DatWriter.write("b1.dat", records);
+			writeWith("b1.dat", satellite(svTypeT.COMPASS_ICDPRNs, 7, 8, 0));
 			Assert.Equal(0, m_start.main("b1.dat"));
 
 			string[] obs = File.ReadAllLines("b1.26o");
@@ -146,6 +122,34 @@ namespace Brimeto.Tests
 			string[] obs = Start.body("r17.26o");
 			Assert.Equal(new[] { "> 2026 03 10 02 00  0.0000000  0  1", "S20  21000001.500 8  -1000000.250 8",
 				"> 2026 03 10 02 00  1.0000000  0  1", "S20  21000001.500 8  -1000000.250 8" }, obs);
+		}
+
+		/// <summary>Writes the sample records with this satellite added to each epoch.</summary>
+		static void writeWith(string path, CdatType27.measT satellite)
+		{
+			List<CdatRecord> records = SampleRecords.records();
+			foreach (CdatType27 epoch in records.OfType<CdatType27>())
+			{
+				epoch.meas = epoch.meas.Concat(new[] { satellite }).ToArray();
+				epoch.epochHeader.nSVs = (byte)epoch.meas.Length;
+			}
+			DatWriter.write(path, records);
+		}
+
+		/// <summary>A satellite with code and phase in blocks of these block and track types, pair by pair.</summary>
+		static CdatType27.measT satellite(svTypeT system, byte id, params byte[] blockAndTrack)
+		{
+			CdatType27.measT meas = new CdatType27.measT();
+			meas.header.blockLength = 10; meas.header.svType = (byte)system; meas.header.svID = id;
+			meas.header.nBlocks = (byte)(blockAndTrack.Length / 2);
+			meas.data = new CdatType27.measBlockT[meas.header.nBlocks];
+			for (int i = 0; i < meas.data.Length; i++)
+			{
+				meas.data[i] = new CdatType27.measBlockT();
+				meas.data[i].blockLength = 27; meas.data[i].blockType = blockAndTrack[2 * i]; meas.data[i].trackType = blockAndTrack[2 * i + 1];
+				meas.data[i].range = 24000000.0 + i; meas.data[i].phase = -126000000.0 - i; meas.data[i].snr = 400; meas.data[i].flags = 0x23;
+			}
+			return meas;
 		}
 
 		[Fact]
