@@ -356,12 +356,11 @@ namespace brimeto.rinex
             m_rinexHeaderImage.writeHeaderImage(m_outputStream);
         }	/* end of method */
         /// <summary>
-        /// Writes the ephemeris text exactly as its ToString produces it; the header must already
-        /// have been written for the file to be in the right order.
+        /// Writes the ephemeris text exactly as its ToString produces it. A file still empty gets
+        /// its header first: a system seen only in its ephemerides gets it with the first record.
         /// </summary>
         public void writePRNBlock(CgpsEphemeris eph)
         {
-            // A system seen only in its ephemerides gets its header with the first record.
             if (m_outputStream.BaseStream.Length == 0)
                 writeHeaderImage();
             m_outputStream.Write(eph.ToString());
