@@ -11,7 +11,7 @@ namespace Brimeto.Tests
 		public void SplitsFilesSwitchesAndParameterFile()
 		{
 			CcommandLine commandLine = new CcommandLine(new string[] { "a.dat", "-rx", "5", "@job.txt", "b.t01" });
-			Assert.Equal(new[] { "a.dat", "5", "b.t01" }, commandLine.fileNames);
+			Assert.Equal(new[] { "a.dat", "b.t01" }, commandLine.fileNames);
 			Assert.Equal("job.txt", commandLine.parameterFile);
 			Assert.Equal(5, commandLine.getSwitchInt("rx"));
 			Assert.Equal(Int32.MinValue, commandLine.getSwitchInt("q"));

@@ -67,8 +67,8 @@ namespace brimeto.convertToRinex
                         if (i + 1 < args.Length)
                         {
                             // The next argument becomes the value only if it does not start with a
-                            // switch character. That argument is still visited by the loop, so it
-                            // is also added as a file name.
+                            // switch character. That argument is then skipped by the loop, so it
+                            // is not added as a file name.
                             curArg = (args[i + 1][0]).ToString();
 
                             //Make sure the arguments does not also contain a switch. Lazy evaluation
@@ -79,6 +79,7 @@ namespace brimeto.convertToRinex
                                  * switch value stays an empty string
                                  * */
                                 this.m_switches[switchChar] = args[i + 1];
+                                i++;
                             }
                         } //Endif all other cases
                     }
