@@ -206,7 +206,7 @@ namespace brimeto.datetime
 
 		public void setTime(GLONASSTime glonassTime, GPSTime gpsTime)
 		{
-			if ((glonassTime.dayNumber < 1) && (glonassTime.dayNumber > daysIn4Years))
+			if ((glonassTime.dayNumber < 1) || (glonassTime.dayNumber > daysIn4Years))
 				if (glonassTime.secondsOfDay >=0 || glonassTime.secondsOfDay <=secondsInDay)
 					return;
 			if ((glonassTime.secondsOfDay < 0) || (glonassTime.secondsOfDay > secondsInDay))
@@ -523,7 +523,7 @@ namespace brimeto.datetime
 		
 		public override int GetHashCode ()
 		{
-			return base.GetHashCode() ^ m_mjd.GetHashCode() ^ m_fractionOfDay.GetHashCode() ^ m_glonassRefDay.GetHashCode();
+			return m_mjd.GetHashCode() ^ m_fractionOfDay.GetHashCode();
 		}
 
 		override public string ToString()
