@@ -112,6 +112,11 @@ namespace brimeto.datetime
 			if (day < 1)
 			{
 				month--;
+				if (month < 1)
+				{
+					year --;
+					month += 12;
+				}
 				day += CdateTime.daysInMonth(year, month);
 			}
 			else if (day > CdateTime.daysInMonth(year, month))
