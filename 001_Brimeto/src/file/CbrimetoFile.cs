@@ -1225,13 +1225,16 @@ namespace brimeto.file
 		{
 			if (m_fileMode == FileMode.Open)
 			{
-				m_inputStream.Close();
+				if (m_inputStream != null)
+					m_inputStream.Close();
 			}
 			else
 			{
-				m_outputStream.Close();
+				if (m_outputStream != null)
+					m_outputStream.Close();
 			}
-			m_fileStream.Close();
+			if (m_fileStream != null)
+				m_fileStream.Close();
 			m_haveInput = false;
 		}	// End of close()
 
