@@ -80,7 +80,7 @@ namespace brimeto.file
                 // Copies at most stnNameLen bytes, so a longer name is cut to fit the fixed
                 // 50-byte slot.
                 int length = (value.Length < stnNameLen) ? value.Length : stnNameLen;
-                m_stationName.Initialize();
+                Array.Clear(m_stationName, 0, m_stationName.Length);
                 for (int i = 0; i < length; i++)
                 {
                     m_stationName[i] = tempBytes[i];
@@ -1311,11 +1311,11 @@ namespace brimeto.file
         }
 
         /// <summary>
-        /// Reports 0 even though writeToStream emits an 8-byte double.
+        /// Reports the length of the key text that writeToStream emits.
         /// </summary>
         public override int bufferedSize()
         {
-            return 0;
+            return m_keyRecord.Length;
         }
 
         public override void readFromStream(BinaryReader inStream)
@@ -1366,12 +1366,11 @@ namespace brimeto.file
         }
 
         /// <summary>
-        /// Writes only the interval as an 8-byte double. This does not reproduce the key text that
-        /// was read.
+        /// Writes the key text exactly as it was read.
         /// </summary>
         public override void writeToStream(BinaryWriter outStream)
         {
-            outStream.Write(m_measureInterval);
+            outStream.Write(m_keyRecord);
         }
 
         public double measureInterval
@@ -1411,7 +1410,7 @@ namespace brimeto.file
         }
 
         private double m_measureInterval;
-        private byte[] m_keyRecord = new byte[250];
+        private byte[] m_keyRecord = new byte[0];
         private string m_antennaType = "";
         private string m_antennaSN = "";
         private string m_keyName = "";
