@@ -15,7 +15,7 @@ namespace brimeto.file
 		public CdatType05_0(): base(datType.dt05_stn_data_type, (byte)dt05_stn_data_type.dt05_sub0_STN_ID)
 		{
 			// Both arrays are built at their full lengths by their initialisers, so an unset
-			// record still writes fixed-size ID and name fields.
+			// record still writes a fixed-size ID field, and the name field once the flag is set.
 			m_stnID.Initialize();
 			m_stnLongName.Initialize();
 		}
@@ -26,8 +26,8 @@ namespace brimeto.file
 		public override int bufferedSize() 
 		{
 			// 2 (version) + 5 (ID) + 1 + 4×8 (doubles) + 1 + 1 + 1 (name length) + 51 (name) = 94
-			// bytes.
-			return 94;
+			// bytes. Without valid station info the length byte and name are absent, giving 42 bytes.
+			return (m_stnInfoValid != 0) ? 94 : 42;
 		}
 		
 		/// <summary>
@@ -75,8 +75,11 @@ namespace brimeto.file
 			outStream.Write(m_antennaHt);
 			outStream.Write(m_antennaHtUnits);
 			outStream.Write(m_stnInfoValid);
-			outStream.Write(m_stnLongNameLen);
-			outStream.Write(m_stnLongName);
+			if (m_stnInfoValid != 0)
+			{
+				outStream.Write(m_stnLongNameLen);
+				outStream.Write(m_stnLongName);
+			}
 		}
 
 		#region Members
