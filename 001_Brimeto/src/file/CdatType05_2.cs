@@ -47,8 +47,8 @@ namespace brimeto.file
 			m_alarmSet = inStream.ReadByte();
 			m_alarmWoke = inStream.ReadByte();
 			m_alarmSession = inStream.ReadByte();
-			// Only one byte is consumed here, even though the field holding it is a double.
-			m_internalTemp = inStream.ReadByte();
+			// Eight bytes are consumed here, matching the double that holds the value.
+			m_internalTemp = inStream.ReadDouble();
 			// ReadUInt32 consumes 4 bytes and ReadInt16 for the battery consumes 2, so the widths
 			// of the fields that follow depend on these calls.
 			m_alarmDate = inStream.ReadUInt32();
