@@ -89,7 +89,7 @@ namespace brimeto.file
         /// </summary>
         public override Int32 bufferedSize()
         {
-           return 243; // must be 243 bytes
+           return 235; // must be 235 bytes
         }
 
         /// <summary>
