@@ -106,19 +106,18 @@ namespace brimeto.file
             if (nBlocks_inFile > 6){
                 m_chanInfoLen = inStream.ReadByte();
                 if (m_chanInfoLen > 0){
-                    // These channel fields are set to zero rather than read, so only the spare
-                    // bytes past offset 4 are consumed from the stream. The length still counts
-                    // the four bytes, which makes the spare read start four bytes early.
-                    m_L1L2operation = 0;
+                    // Each channel field is one byte, read in order, so the spare bytes past
+                    // offset 4 follow them in the stream.
+                    m_L1L2operation = inStream.ReadByte();
                 }
                 if (m_chanInfoLen > 1){
-                    m_nL1Channels = 0;
+                    m_nL1Channels = inStream.ReadByte();
                 }
                 if (m_chanInfoLen > 2){
-                    m_nL2Channels = 0;
+                    m_nL2Channels = inStream.ReadByte();
                 }
                 if (m_chanInfoLen > 3){
-                    m_enigmaL2 = 0;
+                    m_enigmaL2 = inStream.ReadByte();
                 }
                 if (m_chanInfoLen > 4){
                     m_chanInfoSpare = inStream.ReadBytes(m_chanInfoLen - 4);
@@ -127,12 +126,12 @@ namespace brimeto.file
             if (nBlocks_inFile > 7){
                 m_miscInfoLen = inStream.ReadByte();
                 if (m_miscInfoLen > 0){
-                    // As with the channel block, these two fields are zeroed rather than read from
+                    // As with the channel block, these two fields are one byte each, read from
                     // the stream.
-                    m_syncTime = 0;
+                    m_syncTime = inStream.ReadByte();
                 }
                 if (m_miscInfoLen > 1){
-                    m_maxMeasRate = 0;
+                    m_maxMeasRate = inStream.ReadByte();
                 }
                 if (m_miscInfoLen > 2){
                     m_miscInfoSpare = inStream.ReadBytes(m_miscInfoLen - 2);
