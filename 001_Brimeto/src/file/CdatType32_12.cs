@@ -43,7 +43,7 @@ namespace brimeto.file
 
 		public override int bufferedSize()
 		{
-            return 125;
+            return 127;
 		}
 
 		public override void readFromStream(BinaryReader inStream)
