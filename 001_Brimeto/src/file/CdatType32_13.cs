@@ -42,7 +42,7 @@ namespace brimeto.file
 
 		public override int bufferedSize()
 		{
-			return 123; 
+			return 128; 
 		}
 
 		public override void readFromStream(BinaryReader inStream)
