@@ -47,7 +47,9 @@ namespace brimeto.file
 
 		public override void writeToStream(BinaryWriter outStream)
 		{
+            outStream.Write('[');
             outStream.Write(this.m_IGS_station);
+            outStream.Write(']');
             outStream.Write(this.m_first_measure_time);
             outStream.Write(this.m_duration);
             outStream.Write(this.m_measure_interval);
