@@ -193,9 +193,10 @@ namespace brimeto.file
 				{
 					case datType.t03:
 					{
-						// Unlike every other type, this record is not given datHeader before
+						// Like every other type, this record is given datHeader before
 						// reading.
 						returnRecord = new CdatType03();
+						returnRecord.header = datHeader;
 						returnRecord.readFromStream(newStream);
 						break;
 					}
