@@ -195,13 +195,13 @@ namespace brimeto.file
 		}
 		/// <summary>
 		/// Byte sum of status, type, length and every data byte; the preamble is left out.
-		/// Convert.ToByte throws if the first three sum past 255, while the data loop wraps modulo
+		/// The sum of the first three and the data loop both wrap modulo
 		/// 256. Example: 0x10+0x20+0x05 = 0x35, then data FF 02 gives 0x34, then 0x36.
 		/// </summary>
 		protected byte computeChecksum ( )
 		{
 			// initialize the checksum
-			byte checksum = Convert.ToByte ( header.status + header.type + header.length );
+			byte checksum = unchecked ( (byte) ( header.status + header.type + header.length ) );
 
 			// loop through the data
 			foreach ( byte v in m_data )
