@@ -25,7 +25,7 @@ namespace brimeto.file
 
         public CtcomTypex55_7()
         {
-            subType = 2;
+            subType = 7;
         }
 
         /// <summary>
@@ -65,9 +65,9 @@ namespace brimeto.file
 
             // The two clock terms are the last fields. The value returned afterwards is where the
             // next record's data would begin.
-            m_asubf0 = fp4toIEEEfp(data, index);
+            m_asubf0 = fp8toIEEEfp(data, index);
             index += 8;
-            m_asubf1 = fp4toIEEEfp(data, index);
+            m_asubf1 = fp8toIEEEfp(data, index);
             index += 8;
 
             return index;
