@@ -59,6 +59,7 @@ namespace brimeto.file
             }
             else if (m_replyNumber != tempReplyNumber)
             {
+                m_partialSet = false;
                 throw new CbrimetoReadingException(m_LocRM.GetString("strErrorBrokenDataSet"));
             }
             // The set stays partial until a page arrives whose number equals the total. For
