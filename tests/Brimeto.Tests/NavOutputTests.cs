@@ -168,6 +168,20 @@ namespace Brimeto.Tests
 			Assert.Contains("S20 2026 03 10 02 00 00 6.500000000000e-08 0.000000000000e+00 1.800000000000e+05", body);
 		}
 
+		[Fact]
+		public void Rinex401SystemMessageEpochsTakeTheirWeekAndColumns()
+		{
+			// GPS UTC parameters whose 8-bit reference week lies three weeks after the transmission
+			CdatType15 utc = new CdatType15();
+			utc.a0 = 1.5e-9; utc.tsub0T = 61440; utc.weeknsubT = (Week + 3) % 256; utc.ionoReportTime = Week * 604800.0 + Toc;
+			convert("4.01", true, utc);
+
+			string[] body = Start.body("site.26mix");
+			Assert.Contains(body, line => line.StartsWith("    2026 03 29 17 04 00"));
+			// The IRNSS ION epoch starts in the year column of every other message.
+			Assert.StartsWith("    2026 03 10 01 58 30", body[Array.FindIndex(body, line => line.StartsWith("> ION I")) + 1]);
+		}
+
 		/// <summary>BeiDou C19 (28/15) and QZSS J02 (28/17) CNAV ephemerides.</summary>
 		static CdatRecord[] cnav()
 		{

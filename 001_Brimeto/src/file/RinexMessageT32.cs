@@ -653,7 +653,7 @@ namespace brimeto.file
 
             // putting the time yyyy mm dd hh mm ss
             strWriter.Write(numberBlanks);
-            strWriter.Write(" {0,4:D4}", recordTimeYMDHMS.year);
+            strWriter.Write("{0,4:D4}", recordTimeYMDHMS.year);
             strWriter.Write(" {0,2:D2}", recordTimeYMDHMS.month);
             strWriter.Write(" {0,2:D2}", recordTimeYMDHMS.day);
             strWriter.Write(" {0,2:D2}", recordTimeYMDHMS.hour);
@@ -818,10 +818,14 @@ namespace brimeto.file
                 adjFullWeek = ck + m_ref_U8week;
             }else
             {
-                // When the two weeks differ by more than one, the 8-bit value itself is used as
-                // the week. A value reaching back across a 256-week boundary (for example msgweek
-                // 255 and reference week 0) also lands here.
-                adjFullWeek = m_ref_U8week;
+                // When the two weeks differ by more than one, the reference week is taken as the
+                // nearest week to the transmission week with the same value modulo 256. A value
+                // reaching across a 256-week boundary (for example msgweek 255 and reference
+                // week 0) also lands here.
+                int weekDiff = m_ref_U8week - msgweek;
+                if (weekDiff > 128) weekDiff -= 256;
+                if (weekDiff < -128) weekDiff += 256;
+                adjFullWeek = ck + weekDiff;
             }
             // This is the only epoch built with the single-argument CdateTime constructor; every
             // other record passes false as a second argument.
@@ -1004,7 +1008,7 @@ namespace brimeto.file
             strWriter.Write("{0,2:G}", "E");
 
             //write out the prn 
-            strWriter.Write("{0,1:G}", m_svPRN);
+            strWriter.Write("{0,2:G}", svPRN_string);
 
             //write out the fit flags
             strWriter.Write("{0,5:G}", "IFNV");
