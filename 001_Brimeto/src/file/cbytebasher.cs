@@ -126,7 +126,7 @@ namespace brimeto.file
 			this.m_basher.loadBytes(pinput, 6, offset);
 			if (m_reverseBytes)
 				this.m_basher.bashBytes(6);
-			return m_basher.aULong;
+			return m_basher.aUInt64;
 		}
 
 		
