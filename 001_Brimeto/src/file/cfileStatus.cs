@@ -30,6 +30,8 @@ namespace brimeto.file {
             m_startWeek = gpsWeek;
           } else if (m_startTimeOfWeek - gpsTimeOfWeek > 604800/2) {
             m_startWeek = gpsWeek - 1;
+          } else {
+            m_startWeek = gpsWeek;
           }
         }
         // The stop time is still -1 until the first valid-week epoch arrives, so it is seeded from
@@ -108,6 +110,8 @@ namespace brimeto.file {
             measStartWeek = measWeek;
           } else if ((measStartTimeOfWeek != int.MaxValue) && (measStartTimeOfWeek - measTimeOfWeek > 604800/2)) {
             measStartWeek = measWeek - 1;
+          } else {
+            measStartWeek = measWeek;
           }
         }
         // The first valid-week measurement seeds the stop time, which replaces the -1 sentinel.
