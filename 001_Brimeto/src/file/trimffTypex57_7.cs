@@ -180,11 +180,11 @@ namespace brimeto.file
                     m_vectorUp = s4toIEEEfp(data, curPosition);
                     curPosition += 4;
                 }
-                // Bit 2 sets the epoch count to 0 without consuming any bytes. The cursor does not
-                // advance here.
+                // Bit 2 adds the 4-byte static epoch count.
                 if ((m_rtkFlags & 4) != 0)
                 {
-                    m_nStaticEpochs = 0;
+                    m_nStaticEpochs = u4tounsignedlong(data, curPosition);
+                    curPosition += 4;
                 }
             }
 
@@ -201,10 +201,11 @@ namespace brimeto.file
                 m_gpsTauDrift = s4toIEEEfp(data, curPosition);
                 curPosition += 4;
                 m_glonassFlags = data[curPosition++];
-                // When the TDOP flag is set, the field is set to 0 and no bytes are read.
+                // When the TDOP flag is set, a 2-byte TDOP with 1/16 resolution follows.
                 if ((m_glonassFlags & 1) != 0)
                 {
-                    m_glonassTDOP = 0;
+                    m_glonassTDOP = s2toIEEEfp(data, curPosition) / Math.Pow(2, 4);
+                    curPosition += 2;
                 }
             }
 
@@ -338,10 +339,10 @@ namespace brimeto.file
             // This pdop includes tdop, while ToDatType29 combines only hdop and vdop. The two
             // outputs are not interchangeable.
             tempCdatType11.pdop = Math.Sqrt (Math.Pow (m_hdop, 2) + Math.Pow (m_vdop, 2) + Math.Pow (m_tdop, 2));
-            // The cosine uses the latitude property, which is in degrees, multiplied by π. The
-            // result is not the half-cycle value computed above.
-            tempCdatType11.latDot = (m_velEast / (metersToMeterPerSecond * Math.Cos(latitude * Math.PI)));
-            tempCdatType11.lonDot = (m_velNorth / (metersToMeterPerSecond));
+            // The cosine uses the half-cycle latitude computed above multiplied by π, which gives
+            // radians.
+            tempCdatType11.latDot = (m_velNorth / (metersToMeterPerSecond));
+            tempCdatType11.lonDot = (m_velEast / (metersToMeterPerSecond * Math.Cos(tempCdatType11.latitude * Math.PI)));
             tempCdatType11.altDot = m_velUp;
             // Convert.ToInt32 throws OverflowException for time tags above Int32.MaxValue. Tags
             // within 0 to 604799999 fit.
@@ -504,25 +505,23 @@ namespace brimeto.file
                 // If Byte 1, bit 0 of the RTK flags field is set, add station ID
                 if ((tempCdatType29.rtkFlags & 0x01) != 0)
                 {
-                    // These assignments and increments have no receiver, so they write to this
-                    // object's own properties and not to tempCdatType29. The copied record keeps
-                    // rtkBlockLength 7.
-                    stationID = m_stationID;
-                    rtkBlockLength += 2;
+                    // These assignments and increments write to the copied record.
+                    tempCdatType29.stationID = m_stationID;
+                    tempCdatType29.rtkBlockLength += 2;
                 }
                 // If Byte 1, bit 1 of the RTK flags field is set, add relative position vector
                 if ((tempCdatType29.rtkFlags & 0x02) != 0)
                 {
-                    vectorNorth = (float)m_vectorNorth;
-                    vectorEast = (float)m_vectorEast;
-                    vectorUp = (float)m_vectorUp;
-                    rtkBlockLength += 12;
+                    tempCdatType29.vectorNorth = (float)m_vectorNorth;
+                    tempCdatType29.vectorEast = (float)m_vectorEast;
+                    tempCdatType29.vectorUp = (float)m_vectorUp;
+                    tempCdatType29.rtkBlockLength += 12;
                 }
                 // If Byte 1, bit 2 of the RTK flags field is set, add number of static epochs
                 if ((tempCdatType29.rtkFlags & 0x04) != 0)
                 {
-                    nStaticEpochs = m_nStaticEpochs;
-                    rtkBlockLength += 4;
+                    tempCdatType29.nStaticEpochs = m_nStaticEpochs;
+                    tempCdatType29.rtkBlockLength += 4;
                 }
             }
             else
