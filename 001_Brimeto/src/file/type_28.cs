@@ -43,7 +43,7 @@ namespace brimeto.file
 		}
 		public override int bufferedSize()
 		{
-			return 173;
+			return 177;
 		}
 		/// <summary>
 		/// Reads fields in fixed order with BinaryReader's little-endian encoding. The stream must
@@ -957,7 +957,7 @@ namespace brimeto.file
 		private double m_idot;
 		private int m_flags;
 		public CdatType28_6()
-			: base(datType.ephemeris, 5)
+			: base(datType.ephemeris, 6)
 		{
 		}
 		public override int bufferedSize()
