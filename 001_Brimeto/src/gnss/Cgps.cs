@@ -322,7 +322,7 @@ namespace brimeto.gnss
                             //  Find the cross product of this acceleration with the starboard axis to
                             //  find bank.  (as cos of "roll" angle)
                             vVa = dot(cNorth, dLevel);
-                            roll = System.Math.Atan2(vVa, 1.0 - vVa * vVa);
+                            roll = System.Math.Atan2(vVa, System.Math.Sqrt(1.0 - vVa * vVa));
                             if (roll > pi)
                             {
                                 roll -= 2 * pi;
@@ -468,10 +468,10 @@ namespace brimeto.gnss
 
             double clat2 = 10.0;
 
-            // The loop has no iteration cap. It ends only when a correction is at or below
+            // The loop has no iteration cap and is skipped when p is 0. Otherwise it ends only when a correction is at or below
             // 1.5678559428873980E-11 rad, which is about 0.1 mm at radius WGSa (6378137 *
             // 1.568e-11 ≈ 1.0e-4 m).
-            for (;;)
+            for (; p > 0.0;)
             {
                 double sinlat = System.Math.Sin(lat);
                 double N = WGSa / System.Math.Sqrt(1.0 - WGSe2 * sinlat * sinlat);
@@ -723,9 +723,9 @@ namespace brimeto.gnss
         /// <param name="z2">z2 in a + bx + cx^2</param>
         public static void quadratic(double a, double b, double c, out complex z1, out complex z2)
         {
-            if (System.Math.Abs(a) < aTad)
+            if (a == 0.0)
             {
-                if (System.Math.Abs(b) > aTad)
+                if (System.Math.Abs(b) > 0.0)
                 {
                     z1 = new complex(-c / b, 0.0);
                     z2 = new complex(-c / b, 0.0);
@@ -742,13 +742,13 @@ namespace brimeto.gnss
             double d2 = 2.0 * a;
             double d4;
 
-            if (q > aTad)
+            if (q > 0.0)
             {		// roots are real and different
                 d4 = System.Math.Sqrt(q);
                 z1 = new complex((-b + d4) / d2, 0.0);
                 z2 = new complex((-b - d4) / d2, 0.0);
             }
-            else if (q < -aTad)
+            else if (q < 0.0)
             {	// roots are complex conjugates
 
                 d4 = System.Math.Sqrt(-q);
@@ -776,7 +776,7 @@ namespace brimeto.gnss
             // Rounding is applied to the magnitude and the sign is restored afterwards, so
             // roundToLong(-d) == -roundToLong(d). Convert.ToInt32 throws OverflowException when
             // |d| + 0.5 is outside the int range.
-            int i = Convert.ToInt32((d < 0 ? -d : d) + 0.5);
+            int i = Convert.ToInt32(System.Math.Floor((d < 0 ? -d : d) + 0.5));
             if (d < 0)
             {
                 i = -i;
@@ -797,7 +797,7 @@ namespace brimeto.gnss
             // u[0..2] are written. On failure u is left untouched and m is set to 0.
             double dot0 = dot(a, a);
 
-            if (dot0 > aTad)
+            if (dot0 > 0.0)
             {
                 m = System.Math.Sqrt(dot0);
 
