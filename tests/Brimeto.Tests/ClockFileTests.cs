@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using brimeto.datetime;
 using brimeto.rinex;
 using Xunit;
@@ -98,6 +100,24 @@ namespace Brimeto.Tests
 			Near(4e-13, @as.clockRateSigma);
 			File.Delete(inPath);
 			File.Delete(outPath);
+		}
+
+		[Fact]
+		public void PrnListOfMoreThanThirtySatellitesIsReadFromEachOfItsLines()
+		{
+			// 15 numbers a line, each in 3 columns and a space
+			Func<int, int, string> prns = (first, last) => string.Concat(Enumerable.Range(first, last - first + 1).Select(prn => prn.ToString().PadLeft(3) + " "));
+			List<string> lines = Header();
+			lines[9] = Rec("    31", "# OF SOLN SATS");
+			lines[10] = Rec(prns(1, 15), "PRN LIST");
+			lines.InsertRange(11, new[] { Rec(prns(16, 30), "PRN LIST"), Rec(prns(31, 31), "PRN LIST") });
+			string path = WriteFile(lines);
+
+			CclockDataFile reader = new CclockDataFile(path, FileMode.Open);
+			reader.readHeader();
+			reader.Close();
+			File.Delete(path);
+			Assert.Equal(Enumerable.Range(1, 31).Select(prn => (ushort)prn), reader.prnList);
 		}
 
 		[Fact]

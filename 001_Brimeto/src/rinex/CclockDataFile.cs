@@ -1005,7 +1005,7 @@ namespace brimeto.rinex
                     ix = 0;
                     for (; ix < numberSolnSatellites; ++ix)
                     {
-                        if (ushort.TryParse(inputRec.Substring(ix * 3, 3), out tmpShort))
+                        if (ushort.TryParse(inputRec.Substring(ix * 4, 3), out tmpShort))
                             m_prnList[ix] = tmpShort;
                     }
                 }
@@ -1014,16 +1014,17 @@ namespace brimeto.rinex
                     ix = 0;
                     for (; ix < 15; ++ix)
                     {
-                        if (ushort.TryParse(inputRec.Substring(ix * 3, 3), out tmpShort))
+                        if (ushort.TryParse(inputRec.Substring(ix * 4, 3), out tmpShort))
                             m_prnList[ix] = tmpShort;
                     }
                 }
-                else if (numberSolnSatellites > 15 && m_headerRecs[(ushort)recType.prnListRec].numberPresent == 2)
+                else if (numberSolnSatellites > 15 && m_headerRecs[(ushort)recType.prnListRec].numberPresent >= 2)
                 {
-                    for (jy = 15; jy < numberSolnSatellites; ++jy)
+                    int lineStart = 15 * ((int)m_headerRecs[(ushort)recType.prnListRec].numberPresent - 1);
+                    for (jy = lineStart; jy < numberSolnSatellites && jy < lineStart + 15; ++jy)
                     {
-                        ix = jy - 15;
-                        if (ushort.TryParse(inputRec.Substring(ix * 3, 3), out tmpShort))
+                        ix = jy - lineStart;
+                        if (ushort.TryParse(inputRec.Substring(ix * 4, 3), out tmpShort))
                             m_prnList[jy] = tmpShort;
                     }
                 }
