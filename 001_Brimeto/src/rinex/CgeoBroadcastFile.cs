@@ -115,9 +115,9 @@ namespace brimeto.rinex
          // RINEX VERSION / TYPE
          CheaderRecord RINEXVERSIONTYPE = new CheaderRecord();
          RINEXVERSIONTYPE.label = m_headerRecs[(int)recTypeT.versionRec].recID;
-         // No format provider is passed here, so the decimal separator in the version follows the
-         // current culture.
-         RINEXVERSIONTYPE.first60 = string.Format("{0,9:F2}           {1,-20:G20}{2,-20:G20}",
+         // The file's number format is passed here, so the decimal separator in the version is
+         // always a point.
+         RINEXVERSIONTYPE.first60 = string.Format(m_provider, "{0,9:F2}           {1,-20:G20}{2,-20:G20}",
                         m_formatVersion, m_rinexFileType, m_satSystem);
          rinexHeaderImage.appendRecord(RINEXVERSIONTYPE);
 
