@@ -182,9 +182,9 @@ namespace brimeto.rinex
 			}
 			set
 			{
-				// The setter only accepts 0..32 and turns every larger value into 0. loadRecord
-				// writes the field directly, which is how numbers above 100 get in.
-				if( value <= 32)
+				// The setter accepts 0..32 and numbers above 100, and turns every other value
+				// into 0. loadRecord writes the field directly.
+				if( value <= 32 || value > 100)
 					m_satelliteNumber = value;
 				else
 					m_satelliteNumber = 0;
