@@ -71,8 +71,11 @@ namespace  brimeto.rinex
 		/// <param name="input">Raw input Rinex header image</param>
 		public void setRecord(string input)
 		{
-			// Unlike the string constructor this does not pad, so input shorter than 80 characters
-			// throws.
+			// Like the string constructor, short lines are padded with spaces to 80 first.
+			if (input.Length < maxRecordLen)
+			{
+				input = padString(input, maxRecordLen);
+			}
 			m_first60  = input.Substring(0,maxFirst60Len);
 			m_label    = input.Substring(maxFirst60Len, maxLabelLen);
 		}
