@@ -105,14 +105,14 @@ namespace brimeto.rinex
 		public override string ToString ()
 		{
 			System.IO.StringWriter ewr = new System.IO.StringWriter (m_provider); // storage place for ePrefix, etc
-			// Below 3.02 the prefix uses the number less 192, a two-digit year and seconds with
+			// Below 3.02 the prefix uses the id number, a two-digit year and seconds with
 			// one decimal, and three spaces of indent. From 3.02 it uses the system letter, a
 			// two-digit id, a four-digit year and four spaces of indent. Version 4 adds a record
 			// header line first.
 			if (m_formatVersion < 3.02f)
 			{
 				emptySpaces = "   ";
-				ewr.Write ("{0,2:G}", (m_prnID - 192));
+				ewr.Write ("{0,2:G}", m_prnID);
 				ewr.Write ("{0,3:D2}", (m_tocYear % 100));
 				ewr.Write ("{0,3:D2}", m_tocMonth);
 				ewr.Write ("{0,3:D2}", m_tocDay);
