@@ -307,7 +307,7 @@ namespace brimeto.rinex
          {
             CheaderRecord SENSORMODTYPEACC = new CheaderRecord();
             SENSORMODTYPEACC.label = m_headerRecs[k].recID;
-            SENSORMODTYPEACC.first60 = string.Format(m_provider, "{0,-20:G}{1,-20:G}{3,13:F1}{4,6:G} ",
+            SENSORMODTYPEACC.first60 = string.Format(m_provider, "{0,-20:G}{1,-20:G}{2,13:F1}{3,6:G} ",
                      sensor.model, sensor.type, sensor.accuracy, sensor.metObsType);
             rinexHeaderImage.appendRecord(SENSORMODTYPEACC);
          }
