@@ -64,6 +64,21 @@ namespace Brimeto.Tests
 		}
 
 		[Fact]
+		public void GpsWithBeiDouIsAMixedObservationFile()
+		{
+			List<CdatRecord> records = SampleRecords.records();
+			foreach (CdatType27 epoch in records.OfType<CdatType27>())
+			{
+				epoch.meas = epoch.meas.Where(meas => meas.header.svType == (byte)svTypeT.GPS).Concat(new[] { satellite(svTypeT.COMPASS, 7, 0, 0) }).ToArray();
+				epoch.epochHeader.nSVs = (byte)epoch.meas.Length;
+			}
+			DatWriter.write("bds.dat", records);
+			Assert.Equal(0, m_start.main("bds.dat"));
+
+			Assert.StartsWith("     3.04           OBSERVATION DATA    M", Start.header(File.ReadAllLines("bds.26o"), "RINEX VERSION / TYPE"));
+		}
+
+		[Fact]
 		public void Rinex211FillsTheGalileoE5bColumnsItLists()
 		{
 			// Galileo E11 with E1 and E5b (block type 3) code and phase

@@ -544,9 +544,16 @@ public class CrinexObsFile : CrinexFile
         {
             ++numSatSystem;
         }
+        if (fileStatus.haveCOMPASS)
+        {
+            ++numSatSystem;
+        }
+        if (fileStatus.haveQZSS)
+        {
+            ++numSatSystem;
+        }
         // More than one system gives the MIXED code. Otherwise the first system found in this
-        // order is chosen, and GPS is the fallback. QZSS and COMPASS are not counted in
-        // numSatSystem.
+        // order is chosen, and GPS is the fallback.
         if(numSatSystem > 1)
         {
             (m_satSystem) = Convert.ToString(svCode.Mixed)+"(MIXED)";
@@ -1119,38 +1126,37 @@ public class CrinexObsFile : CrinexFile
             }
             else
             {
-                // Here SNR types are added by fixed system letter. Indexing m_obsTypeDict throws
-                // KeyNotFoundException if that system has no entry, for example "S1" when no
-                // GLONASS type list exists.
+                // Here SNR types are added by fixed system letter. A system with no entry in
+                // m_obsTypeDict is skipped, for example "S1" when no GLONASS type list exists.
                 if (s1Present && !sPresent)
                 {
-                    m_obsTypeDict['G'].Add("S1");
-                    m_obsTypeDict['R'].Add("S1");
-                    m_obsTypeDict['S'].Add("S1");
-                    m_obsTypeDict['E'].Add("S1");
+                    if (m_obsTypeDict.ContainsKey('G')) m_obsTypeDict['G'].Add("S1");
+                    if (m_obsTypeDict.ContainsKey('R')) m_obsTypeDict['R'].Add("S1");
+                    if (m_obsTypeDict.ContainsKey('S')) m_obsTypeDict['S'].Add("S1");
+                    if (m_obsTypeDict.ContainsKey('E')) m_obsTypeDict['E'].Add("S1");
                 }
                 if (s2Present && !sPresent)
                 {
-                    m_obsTypeDict['G'].Add("S2");
-                    m_obsTypeDict['R'].Add("S2");
+                    if (m_obsTypeDict.ContainsKey('G')) m_obsTypeDict['G'].Add("S2");
+                    if (m_obsTypeDict.ContainsKey('R')) m_obsTypeDict['R'].Add("S2");
                 }
                 if (s5Preset && !sPresent)
                 {
-                    m_obsTypeDict['G'].Add("S5");
-                    m_obsTypeDict['S'].Add("S5");
-                    m_obsTypeDict['E'].Add("S5");
+                    if (m_obsTypeDict.ContainsKey('G')) m_obsTypeDict['G'].Add("S5");
+                    if (m_obsTypeDict.ContainsKey('S')) m_obsTypeDict['S'].Add("S5");
+                    if (m_obsTypeDict.ContainsKey('E')) m_obsTypeDict['E'].Add("S5");
                 }
                 if (s6Present && !sPresent)
                 {
-                    m_obsTypeDict['E'].Add("S6");
+                    if (m_obsTypeDict.ContainsKey('E')) m_obsTypeDict['E'].Add("S6");
                 }
                 if (s7Preset && !sPresent)
                 {
-                    m_obsTypeDict['E'].Add("S7");
+                    if (m_obsTypeDict.ContainsKey('E')) m_obsTypeDict['E'].Add("S7");
                 }
                 if (s8Preset && !sPresent)
                 {
-                    m_obsTypeDict['E'].Add("S8");
+                    if (m_obsTypeDict.ContainsKey('E')) m_obsTypeDict['E'].Add("S8");
                 }
             }
         }
