@@ -508,8 +508,9 @@ namespace brimeto.rinex
             output = 0.0;
             try
             {
-                // TryParse follows the current thread culture and sets output to 0 on failure.
-                return double.TryParse(input, out output);
+                // TryParse uses the file's number format, so '.' is the decimal separator whatever
+                // the regional settings, and sets output to 0 on failure.
+                return double.TryParse(input, NumberStyles.Float | NumberStyles.AllowThousands, m_provider, out output);
                 
             }
             catch (Exception e)
