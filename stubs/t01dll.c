@@ -81,9 +81,11 @@
  *      A fresh decoder (never NULL unless out of memory).
  *  void* t01dll_FreeT01StateHandle(void* h)
  *      Frees h (NULL / unknown handle: no-op). Returns NULL.
+ *  void  t01dll_freeExpandState(void* h)
+ *      The same, for the state that t01dll_newExpandState made.
  *  void  t01dll_freeT01Lib(void)
- *      No-op: it runs once per Ct01lib, possibly on the finalizer thread
- *      while other decoders are live, so it must not touch any state.
+ *      No-op: it runs when the last Ct01lib is released, possibly on the
+ *      finalizer thread, so it must not touch any state.
  *
  *  int16_t t01dll_getT01RecordByByte(h, uint8_t b, uint8_t* err,
  *                                    uint8_t newData, uint8_t* pMoreRecords)
@@ -289,6 +291,11 @@ void *t01dll_FreeT01StateHandle(void *state)
 		free(s);
 	}
 	return NULL;
+}
+
+void t01dll_freeExpandState(void *state)
+{
+	t01dll_FreeT01StateHandle(state);
 }
 
 void t01dll_freeT01Lib(void)

@@ -42,6 +42,7 @@ namespace brimeto.t01lib
 		/// </summary>
 		public Ct01lib(bool encoding)
 		{	
+			System.Threading.Interlocked.Increment(ref s_instanceCount);
 			if (encoding == false)
 			{
 				m_t01Info = t01dll_newExpandState();
@@ -77,9 +78,21 @@ namespace brimeto.t01lib
 			if (m_disposed)
 				return;
 		
-			// Takes no state handle. It runs whatever the disposing flag is, so it also runs on
-			// the finalizer thread when Dispose was never called.
-			t01dll_freeT01Lib();
+			if (m_t01Info != System.IntPtr.Zero)
+			{
+				t01dll_freeExpandState(m_t01Info);
+				m_t01Info = System.IntPtr.Zero;
+			}
+			if (m_datInfo != System.IntPtr.Zero)
+			{
+				t01dll_freeEncodeState(m_datInfo);
+				m_datInfo = System.IntPtr.Zero;
+			}
+		
+			// Takes no state handle. It runs only when the last live instance is released, whatever
+			// the disposing flag is, so it also runs on the finalizer thread when Dispose was never called.
+			if (System.Threading.Interlocked.Decrement(ref s_instanceCount) == 0)
+				t01dll_freeT01Lib();
 			m_disposed = true;
 		}
 
@@ -276,7 +289,7 @@ namespace brimeto.t01lib
 			IntPtr pRec11 = Marshal.AllocCoTaskMem(rec11.Length);
 			
 			Marshal.Copy(rec29, 0, pRec29, rec29.Length);
-			ushort retVal = t01dll_convertRec29toRec11(pHeader, pRec29, pRec29);
+			ushort retVal = t01dll_convertRec29toRec11(pHeader, pRec29, pRec11);
 			if(retVal > 0)
 			{
 				Marshal.Copy(pRec11, rec11, 0, rec11.Length);
@@ -345,6 +358,7 @@ namespace brimeto.t01lib
 		#region attributes
 
 		private bool m_disposed;
+		private static int s_instanceCount;
 
 		// inactive
 		[DllImport("t01dll", CharSet=System.Runtime.InteropServices.CharSet.Auto)]
