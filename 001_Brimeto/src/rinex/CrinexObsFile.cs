@@ -586,7 +586,7 @@ public class CrinexObsFile : CrinexFile
         else
         if (fileStatus.haveIRNSS)
         {
-            (m_satSystem) = Convert.ToString(svCode.COMPASS)+"(IRNSS)";
+            (m_satSystem) = Convert.ToString(svCode.IRNSS)+"(IRNSS)";
         }
         else
         {
