@@ -30,7 +30,7 @@ namespace Brimeto.Tests
 			Assert.Equal(0, m_start.main("site.dat"));
 
 			string[] obs = File.ReadAllLines("site.26o");
-			Assert.Equal("     3.04           OBSERVATION DATA    Mixed(MIXED)", Start.header(obs, "RINEX VERSION / TYPE"));
+			Assert.Equal("     3.04           OBSERVATION DATA    M(MIXED)", Start.header(obs, "RINEX VERSION / TYPE"));
 			Assert.Equal("SAMPLE HILL", Start.header(obs, "MARKER NAME"));
 			Assert.Equal("5310K00042          SAMPLE GNSS 3       5.12", Start.header(obs, "REC # / TYPE / VERS"));
 			Assert.Equal("A1234567            EXMPL GEO-A     NONE", Start.header(obs, "ANT # / TYPE"));

@@ -150,12 +150,12 @@ namespace Brimeto.Tests
 			Assert.Equal(0, m_start.main("v401.dat", "@v401.txt"));
 
 			string[] v210 = File.ReadAllLines("v210.26o");
-			Assert.Equal("     2.10           OBSERVATION DATA    Mixed(MIXED)", Start.header(v210, "RINEX VERSION / TYPE"));
+			Assert.Equal("     2.10           OBSERVATION DATA    M(MIXED)", Start.header(v210, "RINEX VERSION / TYPE"));
 			// version 2.10 has no L2C: G05 keeps C1 and L1 only
 			Assert.Equal(new[] { " 26  3 10  2  0  0.0000000  0  4G05G12R03R14", "  21234567.891 6 111584697.273 6" },
 				Start.body("v210.26o").Take(2).Select(line => line.TrimEnd()));
 			string[] v401 = File.ReadAllLines("v401.26o");
-			Assert.Equal("     4.01           OBSERVATION DATA    Mixed(MIXED)", Start.header(v401, "RINEX VERSION / TYPE"));
+			Assert.Equal("     4.01           OBSERVATION DATA    M(MIXED)", Start.header(v401, "RINEX VERSION / TYPE"));
 			Assert.Equal(new[] { epoch(0), "G05  21234567.891 7  21234571.391 6 111584697.273 7  86955656.802 6" },
 				Start.body("v401.26o").Take(2));
 		}

@@ -556,41 +556,41 @@ public class CrinexObsFile : CrinexFile
         // order is chosen, and GPS is the fallback.
         if(numSatSystem > 1)
         {
-            (m_satSystem) = Convert.ToString(svCode.Mixed)+"(MIXED)";
+            (m_satSystem) = ((char)svCode.Mixed).ToString()+"(MIXED)";
         }
         else
         if(fileStatus.haveGLONASS)
         {
-            (m_satSystem) = Convert.ToString(svCode.GLONASS)+"(GLONASS)";
+            (m_satSystem) = ((char)svCode.GLONASS).ToString()+"(GLONASS)";
         }
         else
         if (fileStatus.haveGeo)
         {
-            (m_satSystem) = Convert.ToString(svCode.GEO)+"(SBAS)";
+            (m_satSystem) = ((char)svCode.GEO).ToString()+"(SBAS)";
         }
         else
         if(fileStatus.haveGalileo)
         {
-            (m_satSystem) = Convert.ToString(svCode.GALILEO)+"(Galileo)";
+            (m_satSystem) = ((char)svCode.GALILEO).ToString()+"(Galileo)";
         }
         else
         if (fileStatus.haveQZSS)
         {
-            (m_satSystem) = Convert.ToString(svCode.QZSS)+"(QZSS)";
+            (m_satSystem) = ((char)svCode.QZSS).ToString()+"(QZSS)";
         }
         else
         if (fileStatus.haveCOMPASS)
         {
-            (m_satSystem) = Convert.ToString(svCode.COMPASS)+"(COMPASS)";
+            (m_satSystem) = ((char)svCode.COMPASS).ToString()+"(COMPASS)";
         }
         else
         if (fileStatus.haveIRNSS)
         {
-            (m_satSystem) = Convert.ToString(svCode.IRNSS)+"(IRNSS)";
+            (m_satSystem) = ((char)svCode.IRNSS).ToString()+"(IRNSS)";
         }
         else
         {
-            (m_satSystem) = Convert.ToString(svCode.GPS)+"(GPS)";
+            (m_satSystem) = ((char)svCode.GPS).ToString()+"(GPS)";
         }
 
 
@@ -1252,7 +1252,7 @@ public class CrinexObsFile : CrinexFile
         // Every header record's label and required flag are set here once. recID text must match
         // the format labels exactly, because it is written as the label in columns 61 to 80.
         m_rinexFileType = "OBSERVATION DATA";
-        (m_satSystem) = Convert.ToString(svCode.GPS)+"(GPS)";
+        (m_satSystem) = ((char)svCode.GPS).ToString()+"(GPS)";
         // All 32 wavelength slots are filled, so the V2 writer can read numSatInRecord from each
         // of them without a null check.
         for (UInt32 i = 0; i < 32; i++)
