@@ -98,6 +98,7 @@ namespace brimeto.file
 					{
 						case datType.t03:
 							record = new CdatType03();
+							record.header = datHeader;
 							record.readFromStream(datStream);
 							break;
 						case datType.t05:
