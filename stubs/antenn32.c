@@ -1,6 +1,6 @@
 /*
  * antenn32.c -- STAND-IN for the native antenna catalog library ".\antenn32.dll"
- * (declared in 001_Brimeto/src/convertToRinex/AntennaDllProxy.cs).
+ * (declared in brimeto/convertToRinex/AntennaDllProxy.cs).
  *
  * It exports only the entry points the program reaches: CrinexFile.staticsInit walks the
  * catalog (ant_IsInitialized, ant_Initialize, ant_GetNextAntennaEntry) and the Antenna class

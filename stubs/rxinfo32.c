@@ -1,6 +1,6 @@
 /*
  * rxinfo32.c -- STAND-IN for the native receiver catalog library ".\RxInfo32.dll"
- * (declared in 001_Brimeto/src/convertToRinex/AntennaDllProxy.cs).
+ * (declared in brimeto/convertToRinex/AntennaDllProxy.cs).
  *
  * It exports only the entry points CrinexFile.staticsInit reaches: rxi_Initialize,
  * rxi_GetReceiverEntryByName and rxi_GetNextReceiverEntry. The data come from the plain text

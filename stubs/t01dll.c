@@ -1,8 +1,8 @@
 /*
  * t01dll.c -- STAND-IN for the native "t01dll" decoder library.
  *
- * The real t01dll (wrapped by 002_brimetot01lib/src/Ct01lib.cs, driven by
- * 001_Brimeto/src/file/Ct01File.cs and by Ct00File) decodes a compressed
+ * The real t01dll (wrapped by brimeto/t01lib/Ct01lib.cs, driven by
+ * brimeto/file/Ct01File.cs and by Ct00File) decodes a compressed
  * receiver format that is not available here. This stand-in does NOT decode
  * that format. It decodes, for real, a plain documented framing of DAT blocks
  * ("T01S", below), so that T01/T00 input can be exercised end to end. Files in
