@@ -1020,7 +1020,7 @@ namespace brimeto.rinex
                 }
                 else if (numberSolnSatellites > 15 && m_headerRecs[(ushort)recType.prnListRec].numberPresent >= 2)
                 {
-                    int lineStart = 15 * ((int)m_headerRecs[(ushort)recType.prnListRec].numberPresent - 1);
+                    int lineStart = 15 * (m_headerRecs[(ushort)recType.prnListRec].numberPresent - 1);
                     for (jy = lineStart; jy < numberSolnSatellites && jy < lineStart + 15; ++jy)
                     {
                         ix = jy - lineStart;
