@@ -468,9 +468,9 @@ namespace brimeto.gnss
 
             double clat2 = 10.0;
 
-            // The loop has no iteration cap and is skipped when p is 0. Otherwise it ends only when a correction is at or below
-            // 1.5678559428873980E-11 rad, which is about 0.1 mm at radius WGSa (6378137 *
-            // 1.568e-11 ≈ 1.0e-4 m).
+            // The loop has no iteration cap and is skipped when p is 0. Otherwise it ends only when
+            // a correction is at or below 1.5678559428873980E-11 rad, which is about 0.1 mm at
+            // radius WGSa (6378137 * 1.568e-11 ≈ 1.0e-4 m).
             for (; p > 0.0;)
             {
                 double sinlat = System.Math.Sin(lat);
