@@ -1019,8 +1019,8 @@ public class CrinexObsFile : CrinexFile
         // These flags record which band digits (the second character of a type) appear in any
         // type. They are checked for every type, not only S types. Every type string must have at
         // least 2 characters, or the index throws.
-        bool s1Present = false, s2Present = false, s5Preset = false;
-        bool s6Present = false, s7Preset = false, s8Preset = false;
+        bool s1Present = false, s2Present = false, s5Present = false;
+        bool s6Present = false, s7Present = false, s8Present = false;
         if (m_formatVersion < 3.0)
         {
             foreach (string obsType in m_obsTypeList)
@@ -1035,7 +1035,7 @@ public class CrinexObsFile : CrinexFile
                 }
                 if (obsType[1] == '5')
                 {
-                    s5Preset = true;
+                    s5Present = true;
                 }
                 if (obsType[1] == '6')
                 {
@@ -1043,11 +1043,11 @@ public class CrinexObsFile : CrinexFile
                 }
                 if (obsType[1] == '7')
                 {
-                    s7Preset = true;
+                    s7Present = true;
                 }
                 if (obsType[1] == '8')
                 {
-                    s8Preset = true;
+                    s8Present = true;
                 }
                 if (obsType[0] == 'S')
                 {
@@ -1071,7 +1071,7 @@ public class CrinexObsFile : CrinexFile
                     }
                     if (obsType[1] == '5')
                     {
-                        s5Preset = true;
+                        s5Present = true;
                     }
                     if (obsType[1] == '6')
                     {
@@ -1079,11 +1079,11 @@ public class CrinexObsFile : CrinexFile
                     }
                     if (obsType[1] == '7')
                     {
-                        s7Preset = true;
+                        s7Present = true;
                     }
                     if (obsType[1] == '8')
                     {
-                        s8Preset = true;
+                        s8Present = true;
                     }
                     if (obsType[0] == 'S')
                     {
@@ -1107,7 +1107,7 @@ public class CrinexObsFile : CrinexFile
                 {
                     m_obsTypeList.Add("S2");
                 }
-                if (s5Preset && !sPresent)
+                if (s5Present && !sPresent)
                 {
                     m_obsTypeList.Add("S5");
                 }
@@ -1115,11 +1115,11 @@ public class CrinexObsFile : CrinexFile
                 {
                     m_obsTypeList.Add("S6");
                 }
-                if (s7Preset && !sPresent)
+                if (s7Present && !sPresent)
                 {
                     m_obsTypeList.Add("S7");
                 }
-                if (s8Preset && !sPresent)
+                if (s8Present && !sPresent)
                 {
                     m_obsTypeList.Add("S8");
                 }
@@ -1140,7 +1140,7 @@ public class CrinexObsFile : CrinexFile
                     if (m_obsTypeDict.ContainsKey('G')) m_obsTypeDict['G'].Add("S2");
                     if (m_obsTypeDict.ContainsKey('R')) m_obsTypeDict['R'].Add("S2");
                 }
-                if (s5Preset && !sPresent)
+                if (s5Present && !sPresent)
                 {
                     if (m_obsTypeDict.ContainsKey('G')) m_obsTypeDict['G'].Add("S5");
                     if (m_obsTypeDict.ContainsKey('S')) m_obsTypeDict['S'].Add("S5");
@@ -1150,11 +1150,11 @@ public class CrinexObsFile : CrinexFile
                 {
                     if (m_obsTypeDict.ContainsKey('E')) m_obsTypeDict['E'].Add("S6");
                 }
-                if (s7Preset && !sPresent)
+                if (s7Present && !sPresent)
                 {
                     if (m_obsTypeDict.ContainsKey('E')) m_obsTypeDict['E'].Add("S7");
                 }
-                if (s8Preset && !sPresent)
+                if (s8Present && !sPresent)
                 {
                     if (m_obsTypeDict.ContainsKey('E')) m_obsTypeDict['E'].Add("S8");
                 }
