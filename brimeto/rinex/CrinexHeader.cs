@@ -89,7 +89,7 @@ namespace brimeto.rinex{
 				// The match compares the stored label with the same-length start of the given
 				// label, so a shorter stored label matches any label that begins with it; a given
 				// label shorter than the stored one does not match.
-				if (label.Length >= m_headerImage[i].label.Length && m_headerImage[i].label == label.Substring(0,m_headerImage[i].label.Length) )
+				if (label.StartsWith(m_headerImage[i].label, System.StringComparison.Ordinal))
 				{
 					m_headerImage.RemoveAt(i);
 					return;
@@ -101,7 +101,7 @@ namespace brimeto.rinex{
 		{
 			for(int i = 0; i < m_headerImage.Count; i++)
 			{
-				if (label.Length >= m_headerImage[i].label.Length && m_headerImage[i].label == label.Substring(0,m_headerImage[i].label.Length) )
+				if (label.StartsWith(m_headerImage[i].label, System.StringComparison.Ordinal))
 				{
 					return m_headerImage[i];
 				}
@@ -117,7 +117,7 @@ namespace brimeto.rinex{
 		{
 			for(int i = 0; i < m_headerImage.Count; i++)
 			{
-				if (label.Length >= m_headerImage[i].label.Length && m_headerImage[i].label == label.Substring(0,m_headerImage[i].label.Length) )
+				if (label.StartsWith(m_headerImage[i].label, System.StringComparison.Ordinal))
 				{
 					m_headerImage.Insert(i, new CheaderRecord(addedRec));
 					return;
@@ -129,7 +129,7 @@ namespace brimeto.rinex{
 		{
 			for(int i = 0; i < m_headerImage.Count; i++)
 			{
-				if (label.Length >= m_headerImage[i].label.Length && m_headerImage[i].label == label.Substring(0,m_headerImage[i].label.Length) )
+				if (label.StartsWith(m_headerImage[i].label, System.StringComparison.Ordinal))
 				{
 					m_headerImage.Insert(i+1, new CheaderRecord(addedRec));
 					return;
@@ -144,7 +144,7 @@ namespace brimeto.rinex{
 		{
 			for(int i = 0; i < m_headerImage.Count; i++)
 			{
-				if (label.Length >= m_headerImage[i].label.Length && m_headerImage[i].label == label.Substring(0,m_headerImage[i].label.Length) )
+				if (label.StartsWith(m_headerImage[i].label, System.StringComparison.Ordinal))
 				{
 					m_headerImage[i].first60 = newFirst60;
 					return;
