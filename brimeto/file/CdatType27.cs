@@ -41,11 +41,12 @@ namespace brimeto.file
         /// <summary>
         /// The size is summed from the parts, because the header and offset block vary with their
         /// flags and counts. For example, a 17-byte header, no offset block and 2 satellites with 1
-        /// block each gives 17 + 3 + 2 × (10 + 27).
+        /// block each gives 17 + 2 × (10 + 27).
         /// </summary>
         public override int bufferedSize() {
             int len = m_epochHeader.bufferedSize();
-            len += m_sysOffset.bufferedSize();
+            if((m_epochHeader.epochFlags & 0x20) != 0)
+                len += m_sysOffset.bufferedSize();
             for(int i = 0; i < m_meas.Length; ++i)
                 len += m_meas[i].bufferedSize();
 
@@ -371,9 +372,6 @@ namespace brimeto.file
             }
 
             public void writeToStream(BinaryWriter outStream) {
-                if(m_antennaNumber == 1) {      // skips antenna number 1
-                    return;
-                }
                 outStream.Write(m_blockLength);             // 0
                 outStream.Write(m_svID);                    // 1
                 outStream.Write((byte)(m_svType | (m_antennaNumber << 6))); // 2, antenna number in the top two bits
