@@ -1367,7 +1367,7 @@ namespace brimeto.file
             outStream.Write(m_svPRN);
             outStream.Write(m_source);
             outStream.Write(m_weeknum);
-            outStream.Write(m_toe);
+            outStream.Write((float)m_toe);
             outStream.Write(m_tx_wn);
             outStream.Write(m_tx_tow);
             outStream.Write(m_have_utc);
@@ -1375,15 +1375,15 @@ namespace brimeto.file
             outStream.Write(m_a1);
             outStream.Write(m_a2);
             outStream.Write(m_have_ion);
-            outStream.Write(m_alpha1);
-            outStream.Write(m_alpha2);
-            outStream.Write(m_alpha3);
-            outStream.Write(m_alpha4);
-            outStream.Write(m_alpha5);
-            outStream.Write(m_alpha6);
-            outStream.Write(m_alpha7);
-            outStream.Write(m_alpha8);
-            outStream.Write(m_alpha9);
+            outStream.Write((float)m_alpha1);
+            outStream.Write((float)m_alpha2);
+            outStream.Write((float)m_alpha3);
+            outStream.Write((float)m_alpha4);
+            outStream.Write((float)m_alpha5);
+            outStream.Write((float)m_alpha6);
+            outStream.Write((float)m_alpha7);
+            outStream.Write((float)m_alpha8);
+            outStream.Write((float)m_alpha9);
             outStream.Write(m_reserved);
         }
 

@@ -140,10 +140,24 @@ namespace Brimeto.Tests
 			return list;
 		}
 
+		/// <summary>A BeiDou 32/9 record, whose toe and nine coefficients are 4-byte singles.</summary>
+		static CdatType32_9 record32_9()
+		{
+			CdatType32_9 record = new CdatType32_9();
+			record.subType = 9; record.svPRN = 7; record.weeknum = 1053; record.toe = 172800; record.tx_tow = 172770;
+			record.a0 = -2.5e-9; record.have_ion = 1; record.alpha1 = 0.5; record.alpha2 = -0.25; record.alpha9 = 2.0;
+			return record;
+		}
+
 		[Fact]
 		public void ReadRecordGivesBackTheWrittenRecords()
 		{
 			List<CdatRecord> written = sampleRecords();
+			// A second-antenna measurement and a 32/9 record, each followed by the last epoch again.
+			CdatType27 antenna1 = record27(4);
+			antenna1.meas[0].header.antennaNumber = 1;
+			written.AddRange(new CdatRecord[] { antenna1, written[3], record32_9(), written[3] });
+			Assert.Equal(DatWriter.block(written[3]).Length - 4, written[3].bufferedSize());
 			string path = writeFile(new byte[0], written, 0);
 			List<List<object>> read = new List<List<object>>();
 			using (CdatFile file = new CdatFile(path, FileMode.Open))
@@ -159,6 +173,11 @@ namespace Brimeto.Tests
 					}
 					else if (record is CdatType27)
 						read.Add(fields((CdatType27)record));
+					else if (record is CdatType32_9)
+					{
+						CdatType32_9 r = (CdatType32_9)record;
+						read.Add(new List<object> { r.svPRN, r.toe, r.tx_tow, r.a0, r.alpha1, r.alpha2, r.alpha9 });
+					}
 					else
 					{
 						CdatType19_5 time = Assert.IsType<CdatType19_5>(record);
@@ -172,6 +191,10 @@ namespace Brimeto.Tests
 				new List<object> { week, tow },
 				fields((CdatType17)written[1]),
 				fields((CdatType17)written[2]),
+				fields((CdatType27)written[3]),
+				fields(antenna1),
+				fields((CdatType27)written[3]),
+				new List<object> { (byte)7, 172800.0, 172770U, -2.5e-9, 0.5, -0.25, 2.0 },
 				fields((CdatType27)written[3]) }, read);
 		}
 
