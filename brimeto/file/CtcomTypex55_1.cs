@@ -162,9 +162,8 @@ public class CtcomTypex55_1 : CtcomTypex55
           retrec.lilomega = m_lilomega;
           retrec.bigomegaDot = m_bigomegaDot;
           retrec.idot    = m_idot;
-          // Convert.ToInt32 throws OverflowException if the top flag bit is set, that is, above
-          // 2147483647.
-          retrec.ephemerisFlags = Convert.ToInt32 (m_ephemerisFlags);
+          // The flag bits are copied as they are, the top bit included.
+          retrec.ephemerisFlags = unchecked ( (int) m_ephemerisFlags );
           
           return retrec;
         }

@@ -26,7 +26,8 @@ namespace Brimeto.Tests
 		[Fact]
 		public void RawMeasurementsAndEphemerisConvertToObservationAndNavigationFiles()
 		{
-			Run(Ephemeris(5),
+			// The ephemeris's flag word has its top bit set.
+			Run(Ephemeris(5, 0x80000000),
 				Raw(0, 0x01, Concise(Tow, Sv(5, 0), Sv(12, 0))),
 				Raw(0, 0x00, Expanded(Tow + 1, Sv(5, 1), Sv(12, 1))),
 				Raw(6, 0x00, Epoch27(Tow + 2, Sv(5, 2), Sv(12, 2)), 2));
@@ -205,7 +206,7 @@ namespace Brimeto.Tests
 		}
 
 		/// <summary>0x55 sub-type 1, GPS ephemeris, toc = toe = 02:00.</summary>
-		static byte[] Ephemeris(int prn)
+		static byte[] Ephemeris(int prn, long flags = 0)
 		{
 			Be b = new Be().U(1, 1).U(prn, 1).U(Week, 2).U(33, 2).U(0, 1).U(33, 1)
 				.U((long)Tow, 4).U((long)Tow + 7200, 4).U((long)Tow + 7200, 4);
@@ -215,7 +216,7 @@ namespace Brimeto.Tests
 			values[10] = 5153.7;
 			foreach (double v in values)
 				b.F8(v);
-			return Packet(0x55, b.U(0, 4).ToArray());
+			return Packet(0x55, b.U(flags, 4).ToArray());
 		}
 
 		/// <summary>Big-endian field writer.</summary>
