@@ -434,9 +434,8 @@ namespace brimeto.rinex
                     {
                         outputString.Write(this.emptySpaces);
                         outputString.Write(fortranDFormat(this.m_URA_ED, 19, 12));
-                        // The CNV2 line puts the L1C health field where CNAV puts the general
-                        // health. That field is never set by loadRecord, so it is written as 0.
-                        outputString.Write(fortranDFormat(this.m_svHealth_L1C, 19, 12));
+                        // The CNV2 line puts the loaded health where CNAV puts it.
+                        outputString.Write(fortranDFormat(this.m_svHealth, 19, 12));
                         outputString.Write(fortranDFormat(this.m_tgd, 19, 12));
                         outputString.Write(fortranDFormat(this.m_URAI_NED2, 19, 12));
                         outputString.WriteLine();

@@ -488,7 +488,7 @@ namespace brimeto.rinex
                //LINE 6
                sWriter.Write(emptySpaces);
                sWriter.Write(fortranDFormat(m_URA_ED, 19, 12));
-               sWriter.Write(fortranDFormat(m_svHealth_L1C, 19, 12));
+               sWriter.Write(fortranDFormat(m_svHealth, 19, 12));
                sWriter.Write(fortranDFormat(m_tgd, 19, 12));//TGD
                sWriter.Write(fortranDFormat(m_URAI_NED2, 19, 12));
                sWriter.WriteLine();

@@ -182,6 +182,24 @@ namespace Brimeto.Tests
 			Assert.StartsWith("    2026 03 10 01 58 30", body[Array.FindIndex(body, line => line.StartsWith("> ION I")) + 1]);
 		}
 
+		[Fact]
+		public void Rinex401Cnv2EphemeridesWriteTheirHealth()
+		{
+			// GPS G08 (28/16) and QZSS J03 (28/17) from the L1C message (source 1), health bits 5 and 3.
+			CdatType28_16 gps = new CdatType28_16();
+			gps.subType = 16; gps.satelliteID = 8; gps.source = 1; gps.week = Week; gps.flag1 = 5;
+			gps.tow_msg10 = Toc - 30; gps.toe = Toc; gps.toc = Toc; gps.top = Toc; gps.a0 = 26560000.0;
+			CdatType28_17 qzs = new CdatType28_17();
+			qzs.subType = 17; qzs.satelliteID = 195; qzs.source = 1; qzs.week = Week; qzs.flag1 = 3;
+			qzs.tow_msg10 = Toc - 30; qzs.toe = Toc; qzs.toc = Toc; qzs.top = Toc; qzs.a0 = 42165000.0;
+			convert("4.01", false, gps, qzs);
+
+			string[] nav = Start.body("site.26n");
+			Assert.StartsWith("     0.000000000000e+00 5.000000000000e+00", nav[Array.IndexOf(nav, "> EPH G08 CNV2") + 7]);
+			string[] qzsBody = Start.body("site.26q");
+			Assert.StartsWith("     0.000000000000e+00 3.000000000000e+00", qzsBody[Array.IndexOf(qzsBody, "> EPH J03 CNV2") + 7]);
+		}
+
 		/// <summary>BeiDou C19 (28/15) and QZSS J02 (28/17) CNAV ephemerides.</summary>
 		static CdatRecord[] cnav()
 		{
