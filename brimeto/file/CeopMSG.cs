@@ -93,10 +93,8 @@ namespace brimeto.file
             }
             if (m_gnssType == 4)
             {
-                // Numbers are shifted down by 192 before printing, so 193 prints as "01". This
-                // changes the stored field itself.
-                m_svPRN -= 192;
-                retvalSvid = Convert.ToString(m_svPRN);
+                // Numbers are shifted down by 192 before printing, so 193 prints as "01".
+                retvalSvid = Convert.ToString(m_svPRN - 192);
                 if (retvalSvid.Length == 1)
                     retvalSvid = "0" + retvalSvid;
                 retval.Write("{0,2:G}", "J");
