@@ -40,7 +40,7 @@ namespace brimeto.rinex
             m_txSystemId = "SBA";
             // number of bytes in Brimeto WAAS message
             m_msgLength = 28;
-            m_message.Initialize();
+            System.Array.Clear(m_message, 0, m_message.Length);
             for (int i = 0; i < (int)m_msgLength; i++)
             {
                 m_message[i + 1] = dat.rawWAASMessage[i];
@@ -104,7 +104,7 @@ namespace brimeto.rinex
             m_txSystemId = "SBA";
             // number of bytes in Brimeto WAAS message
             m_msgLength = 28;
-            m_message.Initialize();
+            System.Array.Clear(m_message, 0, m_message.Length);
             for (int i = 0; i < (int)m_msgLength; i++)
             {
                 m_message[i + 1] = dat.rawWAASMessage[i];
